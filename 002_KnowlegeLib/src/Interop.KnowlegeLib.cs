@@ -62,13 +62,28 @@ namespace KnowlegeLib {
         ShopStatusFinishedWithErrors = 0x40
     }
 
-    [ComImport, ClassInterface(ClassInterfaceType.None), Guid("B57B0A97-2302-4BCB-9E3D-1780376F1559"), TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None), Guid("B57B0A97-2302-4BCB-9E3D-1780376F1559"), TypeLibType(TypeLibTypeFlags.FCanCreate)]
     public class SystemKeeperClass : ISystemKeeper, SystemKeeper {
-        [MethodImpl(MethodImplOptions.InternalCall)]
-        public virtual extern void ClearCache();
-        [MethodImpl(MethodImplOptions.InternalCall)]
+        /// <summary>
+        /// Empties the Cache folder of the engine's data folder.
+        /// </summary>
+        public virtual void ClearCache() {
+            string cache = System.IO.Path.Combine(Engine.DataFolder, "Cache");
+            if (System.IO.Directory.Exists(cache))
+                System.IO.Directory.Delete(cache, true);
+            System.IO.Directory.CreateDirectory(cache);
+        }
         [return: MarshalAs(UnmanagedType.BStr)]
-        public virtual extern string TestCurrentProxy();
+        public virtual string TestCurrentProxy() {
+            try {
+                using (var client = new System.Net.Sockets.TcpClient())
+                    client.Connect(Engine.Setting("/Network/Proxy/Server"), int.Parse(Engine.Setting("/Network/Proxy/Port")));
+                return "";
+            }
+            catch (Exception e) {
+                return e.Message;
+            }
+        }
     }
 
     [ComImport, Guid("565188B4-3B12-4F07-A65B-4BE26A8696F6"), ClassInterface(ClassInterfaceType.None), TypeLibType(TypeLibTypeFlags.FCanCreate)]
@@ -81,15 +96,31 @@ namespace KnowlegeLib {
         public virtual extern void OnResults([In, MarshalAs(UnmanagedType.BStr)] string bstrContent);
     }
 
-    [ComImport, ClassInterface(ClassInterfaceType.None), Guid("E71FB1CC-E20A-4488-916A-80762D68D1DA"), TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None), Guid("E71FB1CC-E20A-4488-916A-80762D68D1DA"), TypeLibType(TypeLibTypeFlags.FCanCreate)]
     public class TestServiceClass : ITestService, TestService {
-        [MethodImpl(MethodImplOptions.InternalCall)]
-        public virtual extern void PushMessage([In, MarshalAs(UnmanagedType.BStr)] string bstrContact, [In, MarshalAs(UnmanagedType.BStr)] string bstrContent);
+        private TestServiceCallback _callback;
+
+        /// <summary>
+        /// A customer's message: the contact's live conversation answers it, or a new one when
+        /// none is alive, and the reply goes to the callback.
+        /// </summary>
+        public virtual void PushMessage([In, MarshalAs(UnmanagedType.BStr)] string bstrContact, [In, MarshalAs(UnmanagedType.BStr)] string bstrContent) {
+            Engine.Load();
+            AutoServiceThreadClass thread = Engine.Threads.Find(t => t.Contact == bstrContact && t.IsAlive);
+            if (thread == null) {
+                thread = new AutoServiceThreadClass(bstrContact);
+                Engine.Threads.Insert(0, thread);
+            }
+            string reply = thread.Answer(bstrContent);
+            if (_callback != null)
+                _callback.OnResults(reply);
+        }
         /// <summary>
         /// The same holds here: keep the callback object alive while results may still be pushed.
         /// </summary>
-        [MethodImpl(MethodImplOptions.InternalCall)]
-        public virtual extern void SetCallback([In, MarshalAs(UnmanagedType.Interface)] TestServiceCallback pCallback);
+        public virtual void SetCallback([In, MarshalAs(UnmanagedType.Interface)] TestServiceCallback pCallback) {
+            _callback = pCallback;
+        }
     }
 
     /// <summary>

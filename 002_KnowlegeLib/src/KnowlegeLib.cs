@@ -1,7 +1,10 @@
 namespace KnowlegeLib
 {
+	using System.Collections.Generic;
+	using System.Linq;
 	using System.Runtime.CompilerServices;
 	using System.Runtime.InteropServices;
+	using System.Text;
 
 	/// <summary>
 	/// Event sink for _IPluginAgentEvents; it has no handler fields, so connecting it forwards no
@@ -174,14 +177,53 @@ namespace KnowlegeLib
 		public virtual extern void DownloadShopPregress([ComAliasName("KnowlegeLib.ProgressCode"), In] ProgressCode lCode, [In, MarshalAs(UnmanagedType.BStr)] string bstrItem, [In] int lProgress);
 	}
 
-	[Guid("5B1BC9B6-3D60-446B-B4BC-7A6BA11E8710"), TypeLibType(TypeLibTypeFlags.FCanCreate), ClassInterface(ClassInterfaceType.None), ComImport]
+	/// <summary>
+	/// One message of a conversation, and also the collection of a conversation's messages.
+	/// </summary>
+	[Guid("5B1BC9B6-3D60-446B-B4BC-7A6BA11E8710"), TypeLibType(TypeLibTypeFlags.FCanCreate), ClassInterface(ClassInterfaceType.None)]
 	public class AutoServiceItemClass : IAutoServiceItem, AutoServiceItem, IAutoServiceItemCollection
 	{
-		[MethodImpl(MethodImplOptions.InternalCall)]
-		public virtual extern void Put([In, MarshalAs(UnmanagedType.Interface)] AutoServiceItem pWord);
+		internal readonly List<AutoServiceItem> List = new List<AutoServiceItem>();
 
-		[MethodImpl(MethodImplOptions.InternalCall)]
-		public virtual extern void Clear();
+		public virtual AutoServiceItemStatus Status { get; internal set; }
+
+		public virtual AutoServiceRecordFlag Flag { get; internal set; }
+
+		public virtual AutoServiceItemType ItemType { get; internal set; }
+
+		public virtual AutoServiceRecordResult Result { get; internal set; }
+
+		public virtual string Content { get; internal set; }
+
+		public virtual string Contact { get; internal set; }
+
+		public virtual string User { get; internal set; }
+
+		public virtual string FAQSubject { get; internal set; }
+
+		public virtual string FAQAnswer { get; internal set; }
+
+		public virtual ICollection Options { get; internal set; }
+
+		public virtual void Put([In, MarshalAs(UnmanagedType.Interface)] AutoServiceItem pWord)
+		{
+			List.Add(pWord);
+		}
+
+		public virtual void Clear()
+		{
+			List.Clear();
+		}
+
+		public virtual int ItemCount
+		{
+			get { return List.Count; }
+		}
+
+		public virtual AutoServiceItem this[int lIndex]
+		{
+			get { return List[lIndex]; }
+		}
 	}
 
 	[Guid("055437B9-14E9-46FF-B1A3-726A40258118")]
@@ -240,17 +282,139 @@ namespace KnowlegeLib
 	/// The ComSourceInterfaces string is double-null-terminated, as the attribute requires when
 	/// several names are listed in one string.
 	/// </summary>
-	[ClassInterface(ClassInterfaceType.None), ComImport, ComSourceInterfaces("KnowlegeLib._IAutoServiceThreadEvents\0\0"), TypeLibType(TypeLibTypeFlags.FCanCreate), Guid("D916FF44-2F12-4D1A-A37C-FD46B56B9638")]
+	/// <summary>
+	/// One conversation of the auto service with a contact, and also a collection of
+	/// conversations. A question gets an InitialQustion request and a reply: ExactMatch for one
+	/// clear FAQ, Options for several, NotFound for none, which leaves the question Pending. A
+	/// number answering Options gets a Choise request and a ChoiseDetail reply.
+	/// </summary>
+	[ClassInterface(ClassInterfaceType.None), ComSourceInterfaces("KnowlegeLib._IAutoServiceThreadEvents\0\0"), TypeLibType(TypeLibTypeFlags.FCanCreate), Guid("D916FF44-2F12-4D1A-A37C-FD46B56B9638")]
 	public class AutoServiceThreadClass : IAutoServiceThread, AutoServiceThread, _IAutoServiceThreadEvents_Event, IAutoServiceThreadCollection
 	{
-		[MethodImpl(MethodImplOptions.InternalCall)]
-		public virtual extern void ReviewAs([ComAliasName("KnowlegeLib.AutoServiceItemStatus"), In] AutoServiceItemStatus reviewResult);
+		private readonly List<AutoServiceThread> _threads = new List<AutoServiceThread>();
+		private readonly AutoServiceItemClass _items = new AutoServiceItemClass();
+		private System.DateTime _lastMessage;
 
-		[MethodImpl(MethodImplOptions.InternalCall)]
-		public virtual extern void Put([In, MarshalAs(UnmanagedType.Interface)] AutoServiceThread pWord);
+		public AutoServiceThreadClass()
+		{
+		}
 
-		[MethodImpl(MethodImplOptions.InternalCall)]
-		public virtual extern void Clear();
+		internal AutoServiceThreadClass(string contact)
+		{
+			Contact = contact;
+			User = System.Environment.UserName;
+			DateTime = _lastMessage = System.DateTime.Now;
+		}
+
+		public virtual string Contact { get; private set; }
+
+		public virtual string User { get; private set; }
+
+		public virtual IAutoServiceItemCollection Items
+		{
+			get { return _items; }
+		}
+
+		public virtual System.DateTime DateTime { get; private set; }
+
+		/// <summary>
+		/// Alive while its last message is younger than /AutoService/SessionLifeTime minutes, 10
+		/// when that is not set.
+		/// </summary>
+		public virtual bool IsAlive
+		{
+			get
+			{
+				int minutes;
+				if (!int.TryParse(Engine.Setting("/AutoService/SessionLifeTime"), out minutes))
+					minutes = 10;
+				return (System.DateTime.Now - _lastMessage).TotalMinutes < minutes;
+			}
+		}
+
+		internal bool HasPendingQuestion
+		{
+			get { return _items.List.Any(item => item.Result == AutoServiceRecordResult.AutoServiceRecordResultPending && item.Status == AutoServiceItemStatus.AutoServiceItemStatusNone); }
+		}
+
+		public virtual void ReviewAs([ComAliasName("KnowlegeLib.AutoServiceItemStatus"), In] AutoServiceItemStatus reviewResult)
+		{
+			foreach (AutoServiceItemClass item in _items.List)
+				item.Status = reviewResult;
+		}
+
+		/// <summary>
+		/// One FAQ is clear when it is the only match or scores at least twice the next one.
+		/// </summary>
+		internal string Answer(string text)
+		{
+			_lastMessage = System.DateTime.Now;
+			var offer = _items.List.LastOrDefault() as AutoServiceItemClass;
+			int choice;
+			if (offer != null && offer.Flag == AutoServiceRecordFlag.AutoServiceRecordFlagOptions
+				&& int.TryParse(text.Trim(), out choice) && choice >= 1 && choice <= offer.Options.Count)
+			{
+				FAQEntryClass chosen = Engine.Faq(offer.Options.Get(choice - 1) as string);
+				if (chosen != null)
+					return Exchange(text, AutoServiceRecordFlag.AutoServiceRecordFlagChoise, AutoServiceRecordFlag.AutoServiceRecordFlagChoiseDetail, AutoServiceRecordResult.AutoServiceRecordResultOptionDetailReplied, chosen, null);
+			}
+			var matches = Engine.Match(text);
+			if (matches.Count == 1 || matches.Count > 1 && matches[0].Value >= 2 * matches[1].Value)
+				return Exchange(text, AutoServiceRecordFlag.AutoServiceRecordFlagInitialQustion, AutoServiceRecordFlag.AutoServiceRecordFlagExactMatch, AutoServiceRecordResult.AutoServiceRecordResultExactMatch, matches[0].Key, null);
+			if (matches.Count > 1)
+			{
+				var options = new CollectionClass();
+				foreach (var match in matches)
+					options.Add(match.Key.Subject);
+				return Exchange(text, AutoServiceRecordFlag.AutoServiceRecordFlagInitialQustion, AutoServiceRecordFlag.AutoServiceRecordFlagOptions, AutoServiceRecordResult.AutoServiceRecordResultOptionsReplied, null, options);
+			}
+			return Exchange(text, AutoServiceRecordFlag.AutoServiceRecordFlagInitialQustion, AutoServiceRecordFlag.AutuServiceRecordFlagNotFound, AutoServiceRecordResult.AutoServiceRecordResultPending, null, null);
+		}
+
+		private string Exchange(string text, AutoServiceRecordFlag asked, AutoServiceRecordFlag replied, AutoServiceRecordResult result, FAQEntryClass faq, CollectionClass options)
+		{
+			var reply = new StringBuilder();
+			bool includeSubject;
+			if (faq != null)
+			{
+				if (bool.TryParse(Engine.Setting("/AutoService/IncludeFaqSubject"), out includeSubject) && includeSubject)
+					reply.Append(faq.Subject).Append("\r\n");
+				reply.Append(faq.Answer);
+			}
+			else if (options != null)
+			{
+				reply.Append("您想咨询的是以下哪个问题？请回复序号：");
+				for (int i = 0; i < options.Count; i++)
+					reply.Append("\r\n").Append(i + 1).Append(". ").Append(options.Get(i));
+			}
+			else
+			{
+				reply.Append("您的问题已经收到，客服人员会尽快回复您。");
+			}
+			_items.Put(new AutoServiceItemClass { ItemType = AutoServiceItemType.AutoServiceItemRequest, Flag = asked, Result = result, Content = text, Contact = Contact, User = User });
+			_items.Put(new AutoServiceItemClass { ItemType = AutoServiceItemType.AutoServiceItemReply, Flag = replied, Result = result, Content = reply.ToString(), Contact = Contact, User = User, FAQSubject = faq == null ? null : faq.Subject, FAQAnswer = faq == null ? null : faq.Answer, Options = options });
+			return reply.ToString();
+		}
+
+		public virtual void Put([In, MarshalAs(UnmanagedType.Interface)] AutoServiceThread pWord)
+		{
+			_threads.Add(pWord);
+		}
+
+		public virtual void Clear()
+		{
+			_threads.Clear();
+		}
+
+		public virtual int ItemCount
+		{
+			get { return _threads.Count; }
+		}
+
+		public virtual AutoServiceThread this[int lIndex]
+		{
+			get { return _threads[lIndex]; }
+		}
 	}
 
 	[Guid("5A699EE2-BB2E-450D-A437-8B4308554BDA"), TypeLibType(TypeLibTypeFlags.FCanCreate), ClassInterface(ClassInterfaceType.None), ComImport]
@@ -261,6 +425,16 @@ namespace KnowlegeLib
 
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		public virtual extern void Clear();
+
+		public virtual extern System.DateTime Time { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+
+		public virtual extern string Contact { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+
+		public virtual extern string Body { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+
+		public virtual extern int ItemCount { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+
+		public virtual extern ChatRecord this[int lIndex] { [MethodImpl(MethodImplOptions.InternalCall)] get; }
 	}
 
 	[Guid("AB74DD3F-E5A1-4759-B212-C3C9DEA0FDED")]
@@ -278,17 +452,30 @@ namespace KnowlegeLib
 		public virtual extern void Clone([In, MarshalAs(UnmanagedType.IUnknown)] object pObj);
 	}
 
-	[ClassInterface(ClassInterfaceType.None), TypeLibType(TypeLibTypeFlags.FCanCreate), ComImport, Guid("BB35DF0A-8050-4381-9EFE-7FA74A279776")]
+	[ClassInterface(ClassInterfaceType.None), TypeLibType(TypeLibTypeFlags.FCanCreate), Guid("BB35DF0A-8050-4381-9EFE-7FA74A279776")]
 	public class CollectionClass : ICollection, Collection
 	{
-		[MethodImpl(MethodImplOptions.InternalCall)]
+		private readonly List<object> _items = new List<object>();
+
+		public virtual int Count
+		{
+			get { return _items.Count; }
+		}
+
 		[return: MarshalAs(UnmanagedType.Struct)]
-		public virtual extern object Get([In] int lIndex);
+		public virtual object Get([In] int lIndex)
+		{
+			return _items[lIndex];
+		}
 
-		[MethodImpl(MethodImplOptions.InternalCall)]
-		public virtual extern void Add([In, MarshalAs(UnmanagedType.Struct)] object pItem);
+		public virtual void Add([In, MarshalAs(UnmanagedType.Struct)] object pItem)
+		{
+			_items.Add(pItem);
+		}
 
-		[MethodImpl(MethodImplOptions.InternalCall)]
-		public virtual extern void Clear();
+		public virtual void Clear()
+		{
+			_items.Clear();
+		}
 	}
 }

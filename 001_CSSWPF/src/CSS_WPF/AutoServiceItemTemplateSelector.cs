@@ -36,7 +36,7 @@ namespace CSS_WPF
             if (asi != null)
             {
                 // A pending question takes the not-found layout whatever its flag.
-                if (asi.Result == KnowlegeLib.AutoServiceRecordResult.PendingQuestion)
+                if (asi.Result == KnowlegeLib.AutoServiceRecordResult.AutoServiceRecordResultPending)
                 {
                     temp = _temaplete4PendingQuestion;
                 }
@@ -48,16 +48,16 @@ namespace CSS_WPF
                         // layout.
                         default:
                             break;
-                        case KnowlegeLib.AutoServiceRecordFlag.InitialRequest:
+                        case KnowlegeLib.AutoServiceRecordFlag.AutoServiceRecordFlagInitialQustion:
                             temp = _temaplete4InitialRequest;
                             break;
-                        case KnowlegeLib.AutoServiceRecordFlag.OptionList:
+                        case KnowlegeLib.AutoServiceRecordFlag.AutoServiceRecordFlagOptions:
                             temp = _temaplete4OptionList;
                             break;
-                        case KnowlegeLib.AutoServiceRecordFlag.ExactMatch:
+                        case KnowlegeLib.AutoServiceRecordFlag.AutoServiceRecordFlagExactMatch:
                         // UnMatch shares the exact-match layout, so both offer the FAQ picker
                         // button.
-                        case KnowlegeLib.AutoServiceRecordFlag.UnMatch:
+                        case KnowlegeLib.AutoServiceRecordFlag.AutuServiceRecordFlagNotFound:
                             temp = _temaplete4ExactMatch;
                             break;
                     }

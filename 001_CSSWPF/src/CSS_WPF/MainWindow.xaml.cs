@@ -315,6 +315,7 @@ namespace CSS_WPF
 	/// </summary>
 	public enum MainWindowStatus
 	{
+		ShowNone,
 		ShowFaq,
 		ShowImport,
 		ShowAutoService,

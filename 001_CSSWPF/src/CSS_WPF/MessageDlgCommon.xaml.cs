@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.ComponentModel;
+using Common;
 
 namespace CSS_WPF
 {

@@ -7,7 +7,7 @@ using System.Windows.Media.Animation;
 using Common;
 using Knowledge;
 using KnowlegeLib;
-using KnowledbgModal;
+using static Knowledge.KnowledbgModal;
 
 namespace CSS_WPF
 {

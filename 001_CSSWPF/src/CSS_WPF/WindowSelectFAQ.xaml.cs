@@ -7,7 +7,7 @@ using System.Windows.Media.Animation;
 using Knowledge;
 using System.Windows.Threading;
 using KnowlegeLib;
-using KnowledbgModal;
+using static Knowledge.KnowledbgModal;
 
 namespace CSS_WPF
 {

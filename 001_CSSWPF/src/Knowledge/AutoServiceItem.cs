@@ -36,7 +36,7 @@ namespace Knowledge
             _content = _autoServiceItem.Content;
             // Contact and User swap roles by direction: a received item was sent by User to
             // Contact, any other type by Contact to User.
-            if (_type == AutoServiceItemType.ITEM_TYPE_RECV)
+            if (_type == AutoServiceItemType.AutoServiceItemReply)
             {
                 _receiver = _autoServiceItem.Contact;
                 _sender = _autoServiceItem.User;
@@ -48,13 +48,13 @@ namespace Knowledge
             }
             // FAQ text is read only for FAQ and FAQ-path records; for other flags FAQSubject and
             // FAQAnswer stay null.
-            if (_flag == AutoServiceRecordFlag.FLAG_FAQ || _flag == AutoServiceRecordFlag.FLAG_FAQ_PATH)
+            if (_flag == AutoServiceRecordFlag.AutoServiceRecordFlagExactMatch || _flag == AutoServiceRecordFlag.AutoServiceRecordFlagChoiseDetail)
             {
                 _faqSubject = _autoServiceItem.FAQSubject;
                 _faqAnswer = _autoServiceItem.FAQAnswer;
             }
 
-            if (_flag == AutoServiceRecordFlag.FLAG_CHOICE)
+            if (_flag == AutoServiceRecordFlag.AutoServiceRecordFlagOptions)
             {
                 KnowlegeLib.ICollection options = _autoServiceItem.Options;
 

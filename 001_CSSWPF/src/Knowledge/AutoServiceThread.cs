@@ -56,7 +56,7 @@ namespace Knowledge
                 item = new AutoServiceItem(items[i]);
                 // One item whose result is Question is enough to mark the whole conversation as
                 // having a pending question.
-                if (item.Result == AutoServiceRecordResult.Question)
+                if (item.Result == AutoServiceRecordResult.AutoServiceRecordResultPending)
                 {
                     _hasPendingQuestion = true;
                 }
@@ -124,7 +124,7 @@ namespace Knowledge
                     // This id is the key the dialog stores under when the user picks never to show
                     // it again, and the same key is checked above.
                     w.MessageIdentity = "ReviewAsOkOnPendingThread";
-                    w.Owner = (Window)App.Current.MainWindow;
+                    w.Owner = (Window)CSS_WPF.App.Current.MainWindow;
                     w.MessageTitle = "当前的会话中含有助手不能处理的提问";
                     w.MessageDescription = "您的客户可能还在等待您的回复中。\r\n同时助手会学习您的处理方法，可以提高服务质量，让您的客户更加满意！\r\n如果您已经完成处理，请点击确定,如果没有处理，可以直接关闭窗口";
                     bool? result = w.ShowDialog();
@@ -138,7 +138,7 @@ namespace Knowledge
 
                 if (f)
                 {
-                    _autoServiceThread.ReviewAs(AutoServiceItemStatus.ReviewedAsOk);
+                    _autoServiceThread.ReviewAs(AutoServiceItemStatus.AutoServiceItemStatusReviewedAsGood);
                     IsReviewed = true;
                 }
             }

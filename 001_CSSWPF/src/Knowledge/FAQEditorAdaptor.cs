@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using KnowlegeLib;
-using KnowledbgModal;
+using static Knowledge.KnowledbgModal;
 using System.Windows;
 using System.Windows.Input;
 
@@ -333,6 +333,14 @@ namespace Knowledge
             {
                 CommandNewEntry.Execute(null);
             }
+        }
+
+        /// <summary>
+        /// Starts a new entry with the subject and answer of an existing one.
+        /// </summary>
+        private void NewFaqFromExisting(FAQEntry faq)
+        {
+            NewFaq(faq.Answer, faq.Subject);
         }
 
         private bool CanCreateNewFaqFromExisting()

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using KnowlegeLib;
 using Common;
-using KnowledbgModal;
+using static Knowledge.KnowledbgModal;
 using System.Windows.Input;
 using CSS_WPF;
 using System.Timers;
@@ -36,6 +36,7 @@ namespace Knowledge
             _master = KnowledbgModal.Modal.Master;
             Modal.FaqImportedEvent += OnFaqImportedHandler;
             Modal.NewFAQEvent += this.OnNewFaqHandler;
+            Modal.FaqChangedEvent += faq => OnFaqImportedHandler();
             AdviseCreatingFaq = _master.AdviseCreatingFaq;
             if (AdviseCreatingFaq)
             {
@@ -90,7 +91,7 @@ namespace Knowledge
                 return;
             }
             this.SearchResult.Remove(faq);
-            faq.Status = FAQStatus.FAQStateDeleted;
+            faq.Status = FAQStatus.FAQStatusDisabled;
             _master.UpdateFAQ(faq);
         }
 

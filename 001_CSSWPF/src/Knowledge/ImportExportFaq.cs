@@ -160,7 +160,7 @@ namespace Knowledge
             // second run doesn't import them again.
             foreach (ImportItem item in _items)
             {
-                if (item.Status != ImportItemStatus.ImportItemStatusStartImport)
+                if (item.Status != ImportItemStatus.ImportItemStatusIdle)
                     continue;
                 try
                 {
@@ -201,7 +201,7 @@ namespace Knowledge
             int count = 0;
             foreach (ImportItem item in _items)
             {
-                if (item.Status == ImportItemStatus.ImportItemStatusStartImport)
+                if (item.Status == ImportItemStatus.ImportItemStatusIdle)
                     count++;
             }
             return count > 0;
@@ -242,7 +242,8 @@ namespace Knowledge
 
             if (_exporter != null)
             {
-                Marshal.ReleaseComObject(_exporter);
+                if (Marshal.IsComObject(_exporter))
+                    Marshal.ReleaseComObject(_exporter);
                 _exporter = null;
             }
 

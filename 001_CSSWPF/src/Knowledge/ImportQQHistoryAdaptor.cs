@@ -57,7 +57,8 @@ namespace Knowledge
                     files.Add(file);
                 }
             }
-            Marshal.ReleaseComObject(icoll);
+            if (Marshal.IsComObject(icoll))
+                Marshal.ReleaseComObject(icoll);
             if (files.Count != 0)
             {
                 _AddFiles(files);
@@ -350,7 +351,8 @@ namespace Knowledge
                 try
                 {
                     _importer.SetCallback(null);
-                    Marshal.ReleaseComObject(_importer);
+                    if (Marshal.IsComObject(_importer))
+                        Marshal.ReleaseComObject(_importer);
                 }
                 catch (COMException)
                 {}
@@ -437,4 +439,15 @@ namespace Knowledge
     /// </summary>
     class ImportItemList : ObservableCollection<ImportItem>
     {}
+
+    /// <summary>
+    /// The state of one row of an import list. Idle is the one state that waits to be imported.
+    /// </summary>
+    enum ImportItemStatus
+    {
+        ImportItemStatusIdle,
+        ImportItemStatusProgressing,
+        ImportItemStatusFinishedOK,
+        ImportItemStatusFinishedFailure
+    }
 }

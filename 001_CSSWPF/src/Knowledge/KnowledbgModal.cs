@@ -7,6 +7,11 @@ using Common;
 
 namespace Knowledge
 {
+    delegate void OnNewIMClientConnection(KnowlegeLib.IPluginBase plugin);
+    delegate void OnNewFaq(KnowlegeLib.FAQEntry faq);
+    delegate void OnFaqImported();
+    delegate void OnFaqChanged(KnowlegeLib.FAQEntry faq);
+
     /// <summary>
     /// Central model. It receives plugin-connection and settings-change callbacks from the
     /// knowledge COM server and raises them again as .NET events. Modal is the shared instance.

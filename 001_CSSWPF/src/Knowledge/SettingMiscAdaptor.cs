@@ -320,7 +320,8 @@ namespace Knowledge
             SystemKeeper systemKeeper = new SystemKeeper();
             systemKeeper.ClearCache();
             // Releases the COM object right after the call instead of leaving it for finalization.
-            Marshal.ReleaseComObject(systemKeeper);
+            if (Marshal.IsComObject(systemKeeper))
+                Marshal.ReleaseComObject(systemKeeper);
         }
         Common.Command _CommandCleanCache = null;
         public ICommand CommandCleanCache

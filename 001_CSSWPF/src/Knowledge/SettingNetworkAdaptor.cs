@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
@@ -7,6 +8,18 @@ using Common;
 
 namespace Knowledge
 {
+    enum ProxyType
+    {
+        [Description("不使用代理")]
+        ProxyNone,
+        [Description("使用IE设置")]
+        ProxyUseIE,
+        [Description("HTTP代理")]
+        ProxyHttp,
+        [Description("SOCKS5代理")]
+        ProxySocks5
+    }
+
     class ProxyTypeNameConverter : IValueConverter
     {
         #region IValueConverter Members

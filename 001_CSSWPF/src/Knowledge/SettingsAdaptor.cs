@@ -84,7 +84,7 @@ namespace Knowledge
         /// </summary>
         private void Dispose(bool suppressFinalize)
         {
-            if (_settings != null)
+            if (_settings != null && Marshal.IsComObject(_settings))
             {
                 Marshal.ReleaseComObject(_settings);
             }

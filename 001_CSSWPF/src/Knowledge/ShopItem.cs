@@ -24,13 +24,13 @@ namespace Knowledge
             // a successful item keeps any earlier error message.
             switch (Status)
             {
-                case ShopItemStatus.ItemDownloadFailed:
+                case ShopItemStatus.ShopItemStatusContentDownloadFailed:
                     ErrorDescription = "下载失败，请检查地址是否有效或者网络配置是否正确";
                     break;
-                case ShopItemStatus.ItemContentProcessFailed:
+                case ShopItemStatus.ShopItemStatusContentParseFailed:
                     ErrorDescription = "内容处理失败，请检查您提供的地址是有效的，您也可以将这个页面地址提交给我们的技术支持人员寻求帮助";
                     break;
-                case ShopItemStatus.ItemImageDownloadFailed:
+                case ShopItemStatus.ShopItemStatusImageDownloadFailed:
                     ErrorDescription = "图片下载失败";
                     break;
             }

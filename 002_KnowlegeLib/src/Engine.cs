@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
+using System.Xml.Linq;
+
+namespace KnowlegeLib
+{
+    /// <summary>
+    /// The one engine of the process, shared by every object of this library. The knowledge base
+    /// and the settings are read from the data folder when first needed and again whenever the
+    /// folder changes, and saved to it on each change. Conversations live in memory only.
+    /// </summary>
+    internal static class Engine
+    {
+        internal const int E_FAIL = unchecked((int)0x80004005);
+        private const int CONNECT_E_NOCONNECTION = unchecked((int)0x80040200);
+        private const string KnowledgeFile = "Knowledge.xml";
+        private const string SettingsFile = "Settings.xml";
+
+        private static string _folder;
+        internal static readonly List<FAQEntryClass> Faqs = new List<FAQEntryClass>();
+        internal static readonly Dictionary<string, QuestionClass> Questions = new Dictionary<string, QuestionClass>();
+        internal static readonly Dictionary<string, string> Settings = new Dictionary<string, string>();
+        internal static readonly List<AutoServiceThreadClass> Threads = new List<AutoServiceThreadClass>();
+        internal static readonly ConnectionPoint SettingsEvents = new ConnectionPoint(typeof(_ISettingsChangedEvents).GUID);
+        internal static readonly ConnectionPoint PluginEvents = new ConnectionPoint(typeof(_IPluginManageEvents).GUID);
+
+        internal static string DataFolder
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "CustomerService"); }
+        }
+
+        internal static void Load()
+        {
+            string folder = DataFolder;
+            if (folder == _folder)
+                return;
+            _folder = folder;
+            Directory.CreateDirectory(folder);
+            Faqs.Clear();
+            Questions.Clear();
+            Settings.Clear();
+            Threads.Clear();
+
+            string file = Path.Combine(folder, KnowledgeFile);
+            if (File.Exists(file))
+            {
+                XElement root = XElement.Load(file);
+                var byId = new Dictionary<int, QuestionClass>();
+                foreach (XElement q in root.Elements("Question"))
+                {
+                    var question = new QuestionClass((int)q.Attribute("ID"), q.Value);
+                    Questions[question.Question] = question;
+                    byId[question.QuestionID] = question;
+                }
+                foreach (XElement f in root.Elements("FAQ"))
+                {
+                    var faq = new FAQEntryClass
+                    {
+                        Subject = (string)f.Attribute("Subject"),
+                        Answer = (string)f.Attribute("Answer"),
+                        Status = (FAQStatus)(int)f.Attribute("Status"),
+                        InBase = true
+                    };
+                    foreach (XElement q in f.Elements("Question"))
+                        faq.QuestionList.Add(byId[(int)q]);
+                    foreach (XElement a in f.Elements("Affinity"))
+                        faq.Affinities[a.Value] = (int)a.Attribute("Value");
+                    Faqs.Add(faq);
+                }
+            }
+            file = Path.Combine(folder, SettingsFile);
+            if (File.Exists(file))
+            {
+                foreach (XElement s in XElement.Load(file).Elements("Setting"))
+                    Settings[(string)s.Attribute("Key")] = s.Value;
+            }
+        }
+
+        internal static void Save()
+        {
+            new XElement("Knowledge",
+                Questions.Values.Select(q => new XElement("Question", new XAttribute("ID", q.QuestionID), q.Question)),
+                Faqs.Select(f => new XElement("FAQ",
+                    new XAttribute("Subject", f.Subject ?? ""),
+                    new XAttribute("Answer", f.Answer ?? ""),
+                    new XAttribute("Status", (int)f.Status),
+                    f.QuestionList.Select(q => new XElement("Question", q.QuestionID)),
+                    f.Affinities.Select(a => new XElement("Affinity", new XAttribute("Value", a.Value), a.Key)))))
+                .Save(Path.Combine(_folder, KnowledgeFile));
+            new XElement("Settings",
+                Settings.Select(s => new XElement("Setting", new XAttribute("Key", s.Key), s.Value)))
+                .Save(Path.Combine(_folder, SettingsFile));
+        }
+
+        internal static string Setting(string key)
+        {
+            Load();
+            string value;
+            return Settings.TryGetValue(key, out value) ? value : null;
+        }
+
+        /// <summary>
+        /// The pool's question for that text; the same text always has the same QuestionID.
+        /// </summary>
+        internal static QuestionClass Pool(string text)
+        {
+            Load();
+            QuestionClass question;
+            if (!Questions.TryGetValue(text, out question))
+            {
+                question = new QuestionClass(Questions.Count == 0 ? 1 : Questions.Values.Max(q => q.QuestionID) + 1, text);
+                Questions.Add(text, question);
+            }
+            return question;
+        }
+
+        internal static FAQEntryClass Faq(string subject)
+        {
+            Load();
+            return Faqs.FirstOrDefault(f => f.Status != FAQStatus.FAQStatusDisabled && f.Subject == subject);
+        }
+
+        /// <summary>
+        /// The character pairs of a text, without white space and punctuation; a text of one
+        /// character is its own pair.
+        /// </summary>
+        internal static HashSet<string> Bigrams(string text)
+        {
+            string s = new string((text ?? "").Where(c => !char.IsWhiteSpace(c) && !char.IsPunctuation(c)).ToArray()).ToLowerInvariant();
+            var grams = new HashSet<string>();
+            if (s.Length == 1)
+                grams.Add(s);
+            for (int i = 0; i + 1 < s.Length; i++)
+                grams.Add(s.Substring(i, 2));
+            return grams;
+        }
+
+        internal static int Shared(HashSet<string> grams, IEnumerable<string> texts)
+        {
+            var all = new HashSet<string>();
+            foreach (string text in texts)
+                all.UnionWith(Bigrams(text));
+            all.IntersectWith(grams);
+            return all.Count;
+        }
+
+        /// <summary>
+        /// The FAQs that are not disabled, scored by the pairs the text shares with their subject
+        /// and questions plus their affinity for exactly that text, which weighs more than any
+        /// shared pairs can. Best first, score 0 left out; an empty text gives every FAQ.
+        /// </summary>
+        internal static List<KeyValuePair<FAQEntryClass, int>> Match(string text)
+        {
+            Load();
+            var faqs = Faqs.Where(f => f.Status != FAQStatus.FAQStatusDisabled);
+            if (string.IsNullOrEmpty(text))
+                return faqs.Select(f => new KeyValuePair<FAQEntryClass, int>(f, 0)).ToList();
+            HashSet<string> grams = Bigrams(text);
+            return faqs
+                .Select(f => new KeyValuePair<FAQEntryClass, int>(f,
+                    Shared(grams, f.QuestionList.Select(q => q.Question).Concat(new[] { f.Subject }))
+                    + f.AffinityFor(text) * 2 * (grams.Count + 1)))
+                .Where(m => m.Value > 0)
+                .OrderByDescending(m => m.Value)
+                .ToList();
+        }
+
+        internal static IConnectionPoint Find(Guid riid, ConnectionPoint point)
+        {
+            if (riid != point.Interface)
+                throw new COMException("No such connection point", CONNECT_E_NOCONNECTION);
+            return point;
+        }
+    }
+
+    /// <summary>
+    /// A connection point for one event interface. Raise calls every advised sink of that
+    /// interface; a sink that throws is skipped, as a COM source ignores a failed sink.
+    /// </summary>
+    internal class ConnectionPoint : IConnectionPoint
+    {
+        private readonly Dictionary<int, object> _sinks = new Dictionary<int, object>();
+        private int _lastCookie;
+        internal readonly Guid Interface;
+
+        internal ConnectionPoint(Guid iid)
+        {
+            Interface = iid;
+        }
+
+        public void GetConnectionInterface(out Guid pIID)
+        {
+            pIID = Interface;
+        }
+
+        public void GetConnectionPointContainer(out IConnectionPointContainer ppCPC)
+        {
+            ppCPC = null;
+        }
+
+        public void Advise(object pUnkSink, out int pdwCookie)
+        {
+            lock (_sinks)
+            {
+                pdwCookie = ++_lastCookie;
+                _sinks.Add(pdwCookie, pUnkSink);
+            }
+        }
+
+        public void Unadvise(int dwCookie)
+        {
+            lock (_sinks)
+                _sinks.Remove(dwCookie);
+        }
+
+        public void EnumConnections(out IEnumConnections ppEnum)
+        {
+            ppEnum = null;
+        }
+
+        internal void Raise<T>(Action<T> call)
+        {
+            List<T> sinks;
+            lock (_sinks)
+                sinks = _sinks.Values.OfType<T>().ToList();
+            foreach (T sink in sinks)
+            {
+                try
+                {
+                    call(sink);
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,331 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
+
+namespace KnowlegeLib
+{
+    /// <summary>
+    /// The knowledge base of the engine. Its connection point carries _ISettingsChangedEvents.
+    /// </summary>
+    [ClassInterface(ClassInterfaceType.None), Guid("3F0D6A52-8A2B-4F5B-9C51-6E2D8B1A7C40")]
+    public class KnowledgeMasterClass : IKnowledgeMaster, KnowledgeMaster, IConnectionPointContainer
+    {
+        public KnowledgeMasterClass()
+        {
+            Engine.Load();
+        }
+
+        public virtual PluginManage GetPluginMgr()
+        {
+            return new PluginManageClass();
+        }
+
+        /// <summary>
+        /// True while the knowledge base has no FAQ, or a conversation that is not reviewed holds
+        /// a question no FAQ answered.
+        /// </summary>
+        public virtual bool AdviseCreatingFaq
+        {
+            get { return FaqCount == 0 || Engine.Threads.Any(t => t.HasPendingQuestion); }
+        }
+
+        public virtual int FaqCount
+        {
+            get
+            {
+                Engine.Load();
+                return Engine.Faqs.Count(f => f.Status != FAQStatus.FAQStatusDisabled);
+            }
+        }
+
+        public virtual FAQEntry get_FAQ(string bstrSubject)
+        {
+            return Engine.Faq(bstrSubject);
+        }
+
+        public virtual IFAQEntryCollection SearchFAQEntries(SearchCondition pCondition)
+        {
+            var result = new FAQEntryClass();
+            foreach (var match in Engine.Match(pCondition.Keyword))
+                result.Put(match.Key);
+            return result;
+        }
+
+        public virtual void AddFAQ(FAQEntry pFaq)
+        {
+            if (Engine.Faq(pFaq.Subject) != null)
+                throw new COMException("已经存在相同标题的FAQ：" + pFaq.Subject, Engine.E_FAIL);
+            var faq = (FAQEntryClass)pFaq;
+            faq.InBase = true;
+            Engine.Faqs.Add(faq);
+            Engine.Save();
+        }
+
+        public virtual void UpdateFAQ(FAQEntry pFaq)
+        {
+            Engine.Load();
+            Engine.Save();
+        }
+
+        public virtual IAutoServiceThreadCollection AutoServiceThreads
+        {
+            get
+            {
+                Engine.Load();
+                var threads = new AutoServiceThreadClass();
+                foreach (AutoServiceThreadClass thread in Engine.Threads)
+                    threads.Put(thread);
+                return threads;
+            }
+        }
+
+        public void EnumConnectionPoints(out IEnumConnectionPoints ppEnum)
+        {
+            ppEnum = null;
+        }
+
+        public void FindConnectionPoint(ref Guid riid, out IConnectionPoint ppCP)
+        {
+            ppCP = Engine.Find(riid, Engine.SettingsEvents);
+        }
+    }
+
+    /// <summary>
+    /// Where the IM clients' plugins connect; its connection point carries _IPluginManageEvents.
+    /// </summary>
+    [ClassInterface(ClassInterfaceType.None), Guid("9C7B0E14-5D36-4E2A-8F71-2B4C6A9D3E58")]
+    public class PluginManageClass : IPluginManage, PluginManage, IConnectionPointContainer
+    {
+        public virtual void Connect(IPluginBase pPlugin)
+        {
+            Engine.PluginEvents.Raise<_IPluginManageEvents>(sink => sink.NewConnection(pPlugin));
+        }
+
+        public void EnumConnectionPoints(out IEnumConnectionPoints ppEnum)
+        {
+            ppEnum = null;
+        }
+
+        public void FindConnectionPoint(ref Guid riid, out IConnectionPoint ppCP)
+        {
+            ppCP = Engine.Find(riid, Engine.PluginEvents);
+        }
+    }
+
+    /// <summary>
+    /// One FAQ, and also a collection of FAQs. Questions, question removal and affinity change
+    /// on an entry of the knowledge base are saved at once; subject, answer and status are saved
+    /// by AddFAQ and UpdateFAQ.
+    /// </summary>
+    [ClassInterface(ClassInterfaceType.None), Guid("6E4A2C81-B7D3-4A9F-A1E5-0C8F3B2D7E16")]
+    public class FAQEntryClass : IFAQEntry, FAQEntry, IFAQEntryCollection
+    {
+        private readonly List<FAQEntry> _items = new List<FAQEntry>();
+        internal readonly List<QuestionClass> QuestionList = new List<QuestionClass>();
+        internal readonly Dictionary<string, int> Affinities = new Dictionary<string, int>();
+        internal bool InBase;
+
+        public FAQEntryClass()
+        {
+            Status = FAQStatus.FAQStatusNormal;
+        }
+
+        public virtual string Subject { get; set; }
+
+        public virtual string Answer { get; set; }
+
+        public virtual FAQStatus Status { get; set; }
+
+        public virtual IQuestionCollection Questions
+        {
+            get
+            {
+                var questions = new QuestionClass();
+                foreach (QuestionClass question in QuestionList)
+                    questions.Put(question);
+                return questions;
+            }
+        }
+
+        public virtual void AddQuestion(string bstrQuestion)
+        {
+            QuestionClass question = Engine.Pool(bstrQuestion);
+            if (!QuestionList.Contains(question))
+                QuestionList.Add(question);
+            Changed();
+        }
+
+        public virtual void RemoveQuestion(Question pQuestion)
+        {
+            QuestionList.RemoveAll(q => q.QuestionID == pQuestion.QuestionID);
+            Changed();
+        }
+
+        /// <summary>
+        /// Makes this FAQ the first for exactly that text: its affinity goes above every other
+        /// FAQ's for the text.
+        /// </summary>
+        public virtual void IncreaseAffinity(string bstrQuestion)
+        {
+            Engine.Load();
+            Affinities[bstrQuestion] = Engine.Faqs.Concat(new[] { this }).Max(f => f.AffinityFor(bstrQuestion)) + 1;
+            Changed();
+        }
+
+        internal int AffinityFor(string text)
+        {
+            int affinity;
+            return Affinities.TryGetValue(text, out affinity) ? affinity : 0;
+        }
+
+        private void Changed()
+        {
+            if (InBase)
+                Engine.Save();
+        }
+
+        public virtual void Put(FAQEntry pWord)
+        {
+            _items.Add(pWord);
+        }
+
+        public virtual void Clear()
+        {
+            _items.Clear();
+        }
+
+        public virtual int ItemCount
+        {
+            get { return _items.Count; }
+        }
+
+        public virtual FAQEntry this[int lIndex]
+        {
+            get { return _items[lIndex]; }
+        }
+    }
+
+    /// <summary>
+    /// One question of the pool, and also a collection of questions.
+    /// </summary>
+    [ClassInterface(ClassInterfaceType.None), Guid("D2B8F3A7-1C64-4E09-B5A2-7F3E9C0D4B61")]
+    public class QuestionClass : IQuestion, Question, IQuestionCollection
+    {
+        private readonly List<Question> _items = new List<Question>();
+
+        public QuestionClass()
+        {
+        }
+
+        internal QuestionClass(int id, string text)
+        {
+            QuestionID = id;
+            Question = text;
+        }
+
+        public virtual int QuestionID { get; private set; }
+
+        public virtual string Question { get; private set; }
+
+        public virtual void Put(Question pWord)
+        {
+            _items.Add(pWord);
+        }
+
+        public virtual void Clear()
+        {
+            _items.Clear();
+        }
+
+        public virtual int ItemCount
+        {
+            get { return _items.Count; }
+        }
+
+        public virtual Question this[int lIndex]
+        {
+            get { return _items[lIndex]; }
+        }
+    }
+
+    [ClassInterface(ClassInterfaceType.None), Guid("A9E1C5D3-6B27-4F8E-9D04-3C7B2E1F8A95")]
+    public class QuestionSenseClass : IQuestionSense, QuestionSense
+    {
+        /// <summary>
+        /// The pool's questions that share character pairs with the text, best first.
+        /// </summary>
+        public virtual IQuestionCollection QueryQuestions(string bstrQuestion)
+        {
+            Engine.Load();
+            HashSet<string> grams = Engine.Bigrams(bstrQuestion);
+            var result = new QuestionClass();
+            foreach (var match in Engine.Questions.Values
+                .Select(q => new KeyValuePair<QuestionClass, int>(q, Engine.Shared(grams, new[] { q.Question })))
+                .Where(m => m.Value > 0)
+                .OrderByDescending(m => m.Value))
+                result.Put(match.Key);
+            return result;
+        }
+    }
+
+    [ClassInterface(ClassInterfaceType.None), Guid("4B6D8E2F-0A13-4C57-8E96-5D1A7F3C2B08")]
+    public class SearchConditionClass : ISearchCondition, SearchCondition
+    {
+        public virtual string Keyword { get; set; }
+    }
+
+    /// <summary>
+    /// The engine's settings. A value set outside Begin and Commit is saved at once and raises
+    /// SettingChangedEx with its key; inside, the values wait for Commit, which saves them and
+    /// raises SettingChangedEx with the group.
+    /// </summary>
+    [ClassInterface(ClassInterfaceType.None), Guid("E7C3A9B1-2D48-4F6A-B0E5-8A1D6C4F9E27")]
+    public class SettingsClass : ISettings, Settings
+    {
+        private string _group;
+        private Dictionary<string, string> _pending;
+
+        public virtual string GetSetting(string bstrKey)
+        {
+            return Engine.Setting(bstrKey);
+        }
+
+        public virtual void SetSetting(string bstrKey, string bstrValue)
+        {
+            if (_pending != null)
+            {
+                _pending[bstrKey] = bstrValue;
+                return;
+            }
+            Store(bstrKey, bstrValue);
+            Engine.Save();
+            Engine.SettingsEvents.Raise<_ISettingsChangedEvents>(sink => sink.SettingChangedEx(bstrKey));
+        }
+
+        public virtual void Begin(string bstrGroup)
+        {
+            _group = bstrGroup;
+            _pending = new Dictionary<string, string>();
+        }
+
+        public virtual void Commit()
+        {
+            foreach (var setting in _pending)
+                Store(setting.Key, setting.Value);
+            _pending = null;
+            Engine.Save();
+            Engine.SettingsEvents.Raise<_ISettingsChangedEvents>(sink => sink.SettingChangedEx(_group));
+        }
+
+        private static void Store(string key, string value)
+        {
+            Engine.Load();
+            if (value == null)
+                Engine.Settings.Remove(key);
+            else
+                Engine.Settings[key] = value;
+        }
+    }
+}
