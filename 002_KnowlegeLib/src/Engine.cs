@@ -178,6 +178,34 @@ namespace KnowlegeLib
     }
 
     /// <summary>
+    /// The collection half of the classes that are an item and a collection of items at once.
+    /// </summary>
+    public class ItemCollection<T>
+    {
+        internal readonly List<T> List = new List<T>();
+
+        public virtual void Put(T pWord)
+        {
+            List.Add(pWord);
+        }
+
+        public virtual void Clear()
+        {
+            List.Clear();
+        }
+
+        public virtual int ItemCount
+        {
+            get { return List.Count; }
+        }
+
+        public virtual T this[int lIndex]
+        {
+            get { return List[lIndex]; }
+        }
+    }
+
+    /// <summary>
     /// A connection point for one event interface. Raise calls every advised sink of that
     /// interface; a sink that throws is skipped, as a COM source ignores a failed sink.
     /// </summary>

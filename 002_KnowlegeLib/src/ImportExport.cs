@@ -61,7 +61,7 @@ namespace KnowlegeLib
         }
     }
 
-    [ClassInterface(ClassInterfaceType.None), Guid("5F2E8B4D-3A61-4C9B-8D07-1E6F4A2C9B53")]
+    [ClassInterface(ClassInterfaceType.None), Guid("D5EE8AD1-E08A-447C-BE8E-A7893C24D8F5")]
     public class ExporterClass : IExporter, Exporter
     {
         /// <summary>
@@ -92,7 +92,7 @@ namespace KnowlegeLib
         }
     }
 
-    [ClassInterface(ClassInterfaceType.None), Guid("B8A4D1F6-7E32-4B05-9C8A-2D5E7F1B3A64")]
+    [ClassInterface(ClassInterfaceType.None), Guid("769CBE8D-7CD3-4111-A552-06B11A3E0C2D")]
     public class ImportFaqResultClass : IImportFaqResult, ImportFaqResult
     {
         public virtual int Result { get; internal set; }
@@ -102,7 +102,7 @@ namespace KnowlegeLib
         public virtual string Description { get; internal set; }
     }
 
-    [ClassInterface(ClassInterfaceType.None), Guid("C1F7E3A9-4D58-4B26-A0E3-6B9D2C5F8E71")]
+    [ClassInterface(ClassInterfaceType.None), Guid("68F4B5FC-C86F-434A-AB49-DEBDC55EEE27")]
     public class ImorterClass : IImorter, Imorter
     {
         private static readonly Regex MessageHeader = new Regex(@"^\d{4}-\d{2}-\d{2} \d{1,2}:\d{2}:\d{2} (.+)$");

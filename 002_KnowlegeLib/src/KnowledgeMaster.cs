@@ -9,7 +9,7 @@ namespace KnowlegeLib
     /// <summary>
     /// The knowledge base of the engine. Its connection point carries _ISettingsChangedEvents.
     /// </summary>
-    [ClassInterface(ClassInterfaceType.None), Guid("3F0D6A52-8A2B-4F5B-9C51-6E2D8B1A7C40")]
+    [ClassInterface(ClassInterfaceType.None), Guid("02593EBA-B606-4057-B183-A2F8917FD81C")]
     public class KnowledgeMasterClass : IKnowledgeMaster, KnowledgeMaster, IConnectionPointContainer
     {
         public KnowledgeMasterClass()
@@ -95,7 +95,7 @@ namespace KnowlegeLib
     /// <summary>
     /// Where the IM clients' plugins connect; its connection point carries _IPluginManageEvents.
     /// </summary>
-    [ClassInterface(ClassInterfaceType.None), Guid("9C7B0E14-5D36-4E2A-8F71-2B4C6A9D3E58")]
+    [ClassInterface(ClassInterfaceType.None), Guid("E6A86C36-ED5F-4F0C-A722-30F33A577A58")]
     public class PluginManageClass : IPluginManage, PluginManage, IConnectionPointContainer
     {
         public virtual void Connect(IPluginBase pPlugin)
@@ -119,10 +119,9 @@ namespace KnowlegeLib
     /// on an entry of the knowledge base are saved at once; subject, answer and status are saved
     /// by AddFAQ and UpdateFAQ.
     /// </summary>
-    [ClassInterface(ClassInterfaceType.None), Guid("6E4A2C81-B7D3-4A9F-A1E5-0C8F3B2D7E16")]
-    public class FAQEntryClass : IFAQEntry, FAQEntry, IFAQEntryCollection
+    [ClassInterface(ClassInterfaceType.None), Guid("FECBC2A8-6A33-48C4-A546-30B3FA403432")]
+    public class FAQEntryClass : ItemCollection<FAQEntry>, IFAQEntry, FAQEntry, IFAQEntryCollection
     {
-        private readonly List<FAQEntry> _items = new List<FAQEntry>();
         internal readonly List<QuestionClass> QuestionList = new List<QuestionClass>();
         internal readonly Dictionary<string, int> Affinities = new Dictionary<string, int>();
         internal bool InBase;
@@ -185,36 +184,14 @@ namespace KnowlegeLib
             if (InBase)
                 Engine.Save();
         }
-
-        public virtual void Put(FAQEntry pWord)
-        {
-            _items.Add(pWord);
-        }
-
-        public virtual void Clear()
-        {
-            _items.Clear();
-        }
-
-        public virtual int ItemCount
-        {
-            get { return _items.Count; }
-        }
-
-        public virtual FAQEntry this[int lIndex]
-        {
-            get { return _items[lIndex]; }
-        }
     }
 
     /// <summary>
     /// One question of the pool, and also a collection of questions.
     /// </summary>
-    [ClassInterface(ClassInterfaceType.None), Guid("D2B8F3A7-1C64-4E09-B5A2-7F3E9C0D4B61")]
-    public class QuestionClass : IQuestion, Question, IQuestionCollection
+    [ClassInterface(ClassInterfaceType.None), Guid("8DF49A7A-565A-4A0F-9FEA-2E5D02744F2B")]
+    public class QuestionClass : ItemCollection<Question>, IQuestion, Question, IQuestionCollection
     {
-        private readonly List<Question> _items = new List<Question>();
-
         public QuestionClass()
         {
         }
@@ -228,29 +205,9 @@ namespace KnowlegeLib
         public virtual int QuestionID { get; private set; }
 
         public virtual string Question { get; private set; }
-
-        public virtual void Put(Question pWord)
-        {
-            _items.Add(pWord);
-        }
-
-        public virtual void Clear()
-        {
-            _items.Clear();
-        }
-
-        public virtual int ItemCount
-        {
-            get { return _items.Count; }
-        }
-
-        public virtual Question this[int lIndex]
-        {
-            get { return _items[lIndex]; }
-        }
     }
 
-    [ClassInterface(ClassInterfaceType.None), Guid("A9E1C5D3-6B27-4F8E-9D04-3C7B2E1F8A95")]
+    [ClassInterface(ClassInterfaceType.None), Guid("211E1B6A-CD84-4F9E-AF0A-F65B05C36772")]
     public class QuestionSenseClass : IQuestionSense, QuestionSense
     {
         /// <summary>
@@ -270,7 +227,7 @@ namespace KnowlegeLib
         }
     }
 
-    [ClassInterface(ClassInterfaceType.None), Guid("4B6D8E2F-0A13-4C57-8E96-5D1A7F3C2B08")]
+    [ClassInterface(ClassInterfaceType.None), Guid("7A93E0AD-59B2-4F98-BEA1-FE418C3B1B24")]
     public class SearchConditionClass : ISearchCondition, SearchCondition
     {
         public virtual string Keyword { get; set; }
@@ -281,7 +238,7 @@ namespace KnowlegeLib
     /// SettingChangedEx with its key; inside, the values wait for Commit, which saves them and
     /// raises SettingChangedEx with the group.
     /// </summary>
-    [ClassInterface(ClassInterfaceType.None), Guid("E7C3A9B1-2D48-4F6A-B0E5-8A1D6C4F9E27")]
+    [ClassInterface(ClassInterfaceType.None), Guid("654C120A-36E5-4025-BE57-A8D6F1A8DDAB")]
     public class SettingsClass : ISettings, Settings
     {
         private string _group;

@@ -181,10 +181,8 @@ namespace KnowlegeLib
 	/// One message of a conversation, and also the collection of a conversation's messages.
 	/// </summary>
 	[Guid("5B1BC9B6-3D60-446B-B4BC-7A6BA11E8710"), TypeLibType(TypeLibTypeFlags.FCanCreate), ClassInterface(ClassInterfaceType.None)]
-	public class AutoServiceItemClass : IAutoServiceItem, AutoServiceItem, IAutoServiceItemCollection
+	public class AutoServiceItemClass : ItemCollection<AutoServiceItem>, IAutoServiceItem, AutoServiceItem, IAutoServiceItemCollection
 	{
-		internal readonly List<AutoServiceItem> List = new List<AutoServiceItem>();
-
 		public virtual AutoServiceItemStatus Status { get; internal set; }
 
 		public virtual AutoServiceRecordFlag Flag { get; internal set; }
@@ -204,26 +202,6 @@ namespace KnowlegeLib
 		public virtual string FAQAnswer { get; internal set; }
 
 		public virtual ICollection Options { get; internal set; }
-
-		public virtual void Put([In, MarshalAs(UnmanagedType.Interface)] AutoServiceItem pWord)
-		{
-			List.Add(pWord);
-		}
-
-		public virtual void Clear()
-		{
-			List.Clear();
-		}
-
-		public virtual int ItemCount
-		{
-			get { return List.Count; }
-		}
-
-		public virtual AutoServiceItem this[int lIndex]
-		{
-			get { return List[lIndex]; }
-		}
 	}
 
 	[Guid("055437B9-14E9-46FF-B1A3-726A40258118")]
@@ -289,9 +267,8 @@ namespace KnowlegeLib
 	/// number answering Options gets a Choise request and a ChoiseDetail reply.
 	/// </summary>
 	[ClassInterface(ClassInterfaceType.None), ComSourceInterfaces("KnowlegeLib._IAutoServiceThreadEvents\0\0"), TypeLibType(TypeLibTypeFlags.FCanCreate), Guid("D916FF44-2F12-4D1A-A37C-FD46B56B9638")]
-	public class AutoServiceThreadClass : IAutoServiceThread, AutoServiceThread, _IAutoServiceThreadEvents_Event, IAutoServiceThreadCollection
+	public class AutoServiceThreadClass : ItemCollection<AutoServiceThread>, IAutoServiceThread, AutoServiceThread, _IAutoServiceThreadEvents_Event, IAutoServiceThreadCollection
 	{
-		private readonly List<AutoServiceThread> _threads = new List<AutoServiceThread>();
 		private readonly AutoServiceItemClass _items = new AutoServiceItemClass();
 		private System.DateTime _lastMessage;
 
@@ -394,26 +371,6 @@ namespace KnowlegeLib
 			_items.Put(new AutoServiceItemClass { ItemType = AutoServiceItemType.AutoServiceItemRequest, Flag = asked, Result = result, Content = text, Contact = Contact, User = User });
 			_items.Put(new AutoServiceItemClass { ItemType = AutoServiceItemType.AutoServiceItemReply, Flag = replied, Result = result, Content = reply.ToString(), Contact = Contact, User = User, FAQSubject = faq == null ? null : faq.Subject, FAQAnswer = faq == null ? null : faq.Answer, Options = options });
 			return reply.ToString();
-		}
-
-		public virtual void Put([In, MarshalAs(UnmanagedType.Interface)] AutoServiceThread pWord)
-		{
-			_threads.Add(pWord);
-		}
-
-		public virtual void Clear()
-		{
-			_threads.Clear();
-		}
-
-		public virtual int ItemCount
-		{
-			get { return _threads.Count; }
-		}
-
-		public virtual AutoServiceThread this[int lIndex]
-		{
-			get { return _threads[lIndex]; }
 		}
 	}
 
