@@ -36,7 +36,15 @@ namespace CSS_WPF
             {
                 _adaptor = SettingsAdaptor.Instance;
             }
+            tabitemNetwork.DataContext = _adaptor.NetworkAdaptor;
+            tabitemAutoService.DataContext = _adaptor.AutoServiceAdaptor;
+            tabitemMisc.DataContext = _adaptor.MiscAdaptor;
             CheckShowItem();
+        }
+
+        private void buttonAddSerial_Click(object sender, RoutedEventArgs e)
+        {
+            new WindowAddTrash { Owner = Window.GetWindow(this) }.ShowDialog();
         }
 
         #region OnWindowStatusChanged

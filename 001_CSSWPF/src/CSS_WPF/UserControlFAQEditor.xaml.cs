@@ -254,6 +254,7 @@ namespace CSS_WPF
 
         private void textblockCheckSimilar_Click(object sender, RoutedEventArgs e)
         {
+            userControlFAQSense.CommandSense.Execute(textboxTitle.Text);
             popupCheckSimilarFaq.IsOpen = true;
         }
     }

@@ -29,7 +29,8 @@ namespace Common
         }
 
         /// <summary>
-        /// The nearest ancestor of type T in the visual tree, or null.
+        /// The nearest ancestor of type T in the visual tree, or null. T is constrained to a class
+        /// and not to DependencyObject, so that Utility loads where WPF does not.
         /// </summary>
         public static T TryFindParent<T>(DependencyObject child) where T : class
         {

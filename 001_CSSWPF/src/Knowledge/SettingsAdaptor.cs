@@ -14,6 +14,7 @@ namespace Knowledge
         private Settings _settings;
         SettingNetworkAdaptor _networkAdaptor;
         SettingMiscAdaptor _miscAdaptor;
+        SettingAutoServiceAdaptor _autoServiceAdaptor;
         public static SettingsAdaptor Instance
         {
             get
@@ -67,6 +68,20 @@ namespace Knowledge
                     _miscAdaptor.Load();
                 }
                 return _miscAdaptor;
+            }
+        }
+
+        public SettingAutoServiceAdaptor AutoServiceAdaptor
+        {
+            get
+            {
+                if (_autoServiceAdaptor == null)
+                {
+                    _autoServiceAdaptor = new SettingAutoServiceAdaptor();
+                    _autoServiceAdaptor.Settings = _settings;
+                    _autoServiceAdaptor.Load();
+                }
+                return _autoServiceAdaptor;
             }
         }
 
