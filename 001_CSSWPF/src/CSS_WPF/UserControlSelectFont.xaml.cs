@@ -97,7 +97,7 @@ namespace CSS_WPF
             set
             {
                 SetValue(FamilyProperty, value);
-                OnPropertyChanged("FontFamily");
+                OnPropertyChanged("Family");
             }
         }
 

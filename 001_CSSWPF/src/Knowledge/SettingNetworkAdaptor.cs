@@ -79,8 +79,7 @@ namespace Knowledge
             try
             {
                 string valueString = Settings.GetSetting(SettingNetworkUseIESettings);
-                // Boolean.Parse throws ArgumentNullException on null, which this handler does not
-                // catch.
+                // A missing value (null) or one that is not a boolean leaves the type as it is.
                 bool isUseIESettings = Boolean.Parse(valueString);
 
                 if (isUseIESettings)
@@ -88,7 +87,7 @@ namespace Knowledge
                     ProxyType = Knowledge.ProxyType.ProxyUseIE;
                 }
             }
-            catch (FormatException)
+            catch (Exception)
             {
             }
 
@@ -115,10 +114,10 @@ namespace Knowledge
             // Port
             try
             {
-                // A non-numeric port leaves Port at its current value.
+                // A missing or non-numeric port leaves Port at its current value.
                 Port = Int32.Parse(Settings.GetSetting(SettingNetworkProxyPort));
             }
-            catch (FormatException)
+            catch (Exception)
             {
             }
 
