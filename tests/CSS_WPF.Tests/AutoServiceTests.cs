@@ -77,7 +77,7 @@ public class AutoServiceTests
         TestData.Start();
         AddFaqs();
 
-        Customer customer = Chat("小李", "尺码有哪些", "2");
+        Customer customer = Chat("小李", "尺码有哪些", "2", "2");
 
         AutoServiceThread thread = RefreshedThread(0);
         var options = (AutoServiceItem)thread.Items[1];
@@ -91,6 +91,7 @@ public class AutoServiceTests
         Assert.Equal(AutoServiceRecordResult.AutoServiceRecordResultOptionDetailReplied, detail.Result);
         Assert.Equal("蓝色款尺码", detail.FAQSubject);
         Assert.Equal("蓝色款有M到XXL", customer.Replies[1]);
+        Assert.Equal(AutoServiceRecordFlag.AutuServiceRecordFlagNotFound, ((AutoServiceItem)thread.Items[5]).Flag);
     }
 
     [Fact]

@@ -59,7 +59,7 @@ public class FaqTests
     [Fact]
     public void FaqSenseListsTheBestFirstAndFollowsAffinity()
     {
-        TestData.Start();
+        string folder = TestData.Start();
         TestData.AddFaq("怎么退货", "七天内可以无理由退货", "退货流程是什么");
         FAQEntry shipping = TestData.AddFaq("运费说明", "满百包邮");
         TestData.AddFaq("发票", "可以开发票");
@@ -73,6 +73,9 @@ public class FaqTests
         Assert.Equal(new[] { "运费说明", "怎么退货" }, adaptor.Results.Select(r => r.FAQEntry.Subject));
         adaptor.CommandSense.Execute("退货流程");
         Assert.Equal("怎么退货", adaptor.Results[0].FAQEntry.Subject);
+        TestData.Reload(folder);
+        adaptor.CommandSense.Execute("请问退货流程");
+        Assert.Equal("运费说明", adaptor.Results[0].FAQEntry.Subject);
     }
 
     [Fact]

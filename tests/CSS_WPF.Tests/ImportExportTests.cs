@@ -111,6 +111,7 @@ public class ImportExportTests
         adaptor.CommandStartImport.Execute(null);
 
         Assert.Equal(ImportItemStatus.ImportItemStatusFinishedOK, items[0].Status);
+        Assert.Equal(10, items[0].Progress);
         Assert.Equal(ImportItemStatus.ImportItemStatusFinishedFailure, items[1].Status);
         Assert.Contains("missing.txt", items[1].ResultDescritpion);
         Assert.Equal(ImportItemStatus.ImportItemStatusFinishedFailure, items[2].Status);
