@@ -80,7 +80,7 @@ namespace KnowlegeLib
             }
         }
 
-        internal static void Save()
+        internal static void SaveKnowledge()
         {
             new XElement("Knowledge",
                 Questions.Values.Select(q => new XElement("Question", new XAttribute("ID", q.QuestionID), q.Question)),
@@ -91,6 +91,10 @@ namespace KnowlegeLib
                     f.QuestionList.Select(q => new XElement("Question", q.QuestionID)),
                     f.Affinities.Select(a => new XElement("Affinity", new XAttribute("Value", a.Value), a.Key)))))
                 .Save(Path.Combine(_folder, KnowledgeFile));
+        }
+
+        internal static void SaveSettings()
+        {
             new XElement("Settings",
                 Settings.Select(s => new XElement("Setting", new XAttribute("Key", s.Key), s.Value)))
                 .Save(Path.Combine(_folder, SettingsFile));
@@ -118,10 +122,21 @@ namespace KnowlegeLib
             return question;
         }
 
+        /// <summary>
+        /// The FAQs that are not disabled: a removed FAQ is left out of search, count and export.
+        /// </summary>
+        internal static IEnumerable<FAQEntryClass> ActiveFaqs
+        {
+            get
+            {
+                Load();
+                return Faqs.Where(f => f.Status != FAQStatus.FAQStatusDisabled);
+            }
+        }
+
         internal static FAQEntryClass Faq(string subject)
         {
-            Load();
-            return Faqs.FirstOrDefault(f => f.Status != FAQStatus.FAQStatusDisabled && f.Subject == subject);
+            return ActiveFaqs.FirstOrDefault(f => f.Subject == subject);
         }
 
         /// <summary>
@@ -155,15 +170,20 @@ namespace KnowlegeLib
         /// </summary>
         internal static List<KeyValuePair<FAQEntryClass, int>> Match(string text)
         {
-            Load();
-            var faqs = Faqs.Where(f => f.Status != FAQStatus.FAQStatusDisabled);
             if (string.IsNullOrEmpty(text))
-                return faqs.Select(f => new KeyValuePair<FAQEntryClass, int>(f, 0)).ToList();
+                return ActiveFaqs.Select(f => new KeyValuePair<FAQEntryClass, int>(f, 0)).ToList();
             HashSet<string> grams = Bigrams(text);
-            return faqs
-                .Select(f => new KeyValuePair<FAQEntryClass, int>(f,
-                    Shared(grams, f.QuestionList.Select(q => q.Question).Concat(new[] { f.Subject }))
-                    + f.AffinityFor(text) * 2 * (grams.Count + 1)))
+            return Rank(ActiveFaqs, f => Shared(grams, f.QuestionList.Select(q => q.Question).Concat(new[] { f.Subject }))
+                + f.AffinityFor(text) * 2 * (grams.Count + 1));
+        }
+
+        /// <summary>
+        /// The items with their scores, best first, score 0 left out.
+        /// </summary>
+        internal static List<KeyValuePair<T, int>> Rank<T>(IEnumerable<T> items, Func<T, int> score)
+        {
+            return items
+                .Select(item => new KeyValuePair<T, int>(item, score(item)))
                 .Where(m => m.Value > 0)
                 .OrderByDescending(m => m.Value)
                 .ToList();

@@ -70,8 +70,7 @@ namespace KnowlegeLib
         /// </summary>
         public virtual void ExportToXML2(string bstrFile, ExportFaqCallback pCallback)
         {
-            Engine.Load();
-            List<FAQEntryClass> faqs = Engine.Faqs.Where(f => f.Status != FAQStatus.FAQStatusDisabled).ToList();
+            List<FAQEntryClass> faqs = Engine.ActiveFaqs.ToList();
             pCallback.Begin(bstrFile, faqs.Count);
             var rows = new List<XElement>();
             foreach (FAQEntryClass faq in faqs)
@@ -131,6 +130,7 @@ namespace KnowlegeLib
         /// </summary>
         public virtual ImportFaqResult ImportFAQ2(string bstrFile)
         {
+            Engine.Load();
             List<string[]> rows;
             try
             {
@@ -158,7 +158,7 @@ namespace KnowlegeLib
                 Engine.Faqs.Add(faq);
                 added++;
             }
-            Engine.Save();
+            Engine.SaveKnowledge();
             if (skipped == 0)
                 return new ImportFaqResultClass { CountFaq = added };
             return new ImportFaqResultClass { Result = 1, CountFaq = added, Description = "导入" + added + "个FAQ，跳过" + skipped + "个标题已存在的FAQ" };
@@ -171,6 +171,7 @@ namespace KnowlegeLib
         /// </summary>
         public virtual void ImportHistory(string bstrFiles)
         {
+            Engine.Load();
             string[] files = bstrFiles.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             ImportingFiles.AddRange(files);
             int succeeded = 0;
@@ -199,7 +200,7 @@ namespace KnowlegeLib
                         throw new COMException("不是聊天记录的导出文件", Engine.E_FAIL);
                     foreach (string question in questions)
                         Engine.Pool(question);
-                    Engine.Save();
+                    Engine.SaveKnowledge();
                     succeeded++;
                     Notify(callback => callback.CompleteOneFile(file, 0));
                 }

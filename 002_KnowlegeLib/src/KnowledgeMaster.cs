@@ -33,11 +33,7 @@ namespace KnowlegeLib
 
         public virtual int FaqCount
         {
-            get
-            {
-                Engine.Load();
-                return Engine.Faqs.Count(f => f.Status != FAQStatus.FAQStatusDisabled);
-            }
+            get { return Engine.ActiveFaqs.Count(); }
         }
 
         public virtual FAQEntry get_FAQ(string bstrSubject)
@@ -48,8 +44,7 @@ namespace KnowlegeLib
         public virtual IFAQEntryCollection SearchFAQEntries(SearchCondition pCondition)
         {
             var result = new FAQEntryClass();
-            foreach (var match in Engine.Match(pCondition.Keyword))
-                result.Put(match.Key);
+            result.List.AddRange(Engine.Match(pCondition.Keyword).Select(match => match.Key));
             return result;
         }
 
@@ -60,13 +55,13 @@ namespace KnowlegeLib
             var faq = (FAQEntryClass)pFaq;
             faq.InBase = true;
             Engine.Faqs.Add(faq);
-            Engine.Save();
+            Engine.SaveKnowledge();
         }
 
         public virtual void UpdateFAQ(FAQEntry pFaq)
         {
             Engine.Load();
-            Engine.Save();
+            Engine.SaveKnowledge();
         }
 
         public virtual IAutoServiceThreadCollection AutoServiceThreads
@@ -75,8 +70,7 @@ namespace KnowlegeLib
             {
                 Engine.Load();
                 var threads = new AutoServiceThreadClass();
-                foreach (AutoServiceThreadClass thread in Engine.Threads)
-                    threads.Put(thread);
+                threads.List.AddRange(Engine.Threads);
                 return threads;
             }
         }
@@ -142,8 +136,7 @@ namespace KnowlegeLib
             get
             {
                 var questions = new QuestionClass();
-                foreach (QuestionClass question in QuestionList)
-                    questions.Put(question);
+                questions.List.AddRange(QuestionList);
                 return questions;
             }
         }
@@ -182,7 +175,7 @@ namespace KnowlegeLib
         private void Changed()
         {
             if (InBase)
-                Engine.Save();
+                Engine.SaveKnowledge();
         }
     }
 
@@ -218,11 +211,7 @@ namespace KnowlegeLib
             Engine.Load();
             HashSet<string> grams = Engine.Bigrams(bstrQuestion);
             var result = new QuestionClass();
-            foreach (var match in Engine.Questions.Values
-                .Select(q => new KeyValuePair<QuestionClass, int>(q, Engine.Shared(grams, new[] { q.Question })))
-                .Where(m => m.Value > 0)
-                .OrderByDescending(m => m.Value))
-                result.Put(match.Key);
+            result.List.AddRange(Engine.Rank(Engine.Questions.Values, q => Engine.Shared(grams, new[] { q.Question })).Select(match => match.Key));
             return result;
         }
     }
@@ -257,7 +246,7 @@ namespace KnowlegeLib
                 return;
             }
             Store(bstrKey, bstrValue);
-            Engine.Save();
+            Engine.SaveSettings();
             Engine.SettingsEvents.Raise<_ISettingsChangedEvents>(sink => sink.SettingChangedEx(bstrKey));
         }
 
@@ -272,7 +261,7 @@ namespace KnowlegeLib
             foreach (var setting in _pending)
                 Store(setting.Key, setting.Value);
             _pending = null;
-            Engine.Save();
+            Engine.SaveSettings();
             Engine.SettingsEvents.Raise<_ISettingsChangedEvents>(sink => sink.SettingChangedEx(_group));
         }
 
