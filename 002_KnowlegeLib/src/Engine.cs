@@ -25,6 +25,25 @@ namespace KnowlegeLib
         internal static readonly Dictionary<string, QuestionClass> Questions = new Dictionary<string, QuestionClass>();
         internal static readonly Dictionary<string, string> Settings = new Dictionary<string, string>();
         internal static readonly List<AutoServiceThreadClass> Threads = new List<AutoServiceThreadClass>();
+        /// <summary>
+        /// What a data folder without a settings file starts from: the values that the setting
+        /// pages fall back to (the font size in points).
+        /// </summary>
+        private static readonly Dictionary<string, string> DefaultSettings = new Dictionary<string, string>
+        {
+            { "/AutoService/EnabledOnAbsence", "True" },
+            { "/AutoService/SessionLifeTime", "10" },
+            { "/AutoService/SwitchAbsence", "5" },
+            { "/AutoService/IncludeFaqSubject", "False" },
+            { "/Search/IncludeChatRecords", "True" },
+            { "/Search/MaxResultItems", "10" },
+            { "/Search/MaxMessageLength", "50" },
+            { "/MessageFormat/FontSize", "9" },
+            { "/Application/Shortcut/Alt", "True" },
+            { "/Application/Shortcut/Ctrl", "False" },
+            { "/Application/Shortcut/Shift", "False" },
+            { "/Application/Shortcut/Key", "T" }
+        };
         internal static readonly ConnectionPoint SettingsEvents = new ConnectionPoint(typeof(_ISettingsChangedEvents).GUID);
         internal static readonly ConnectionPoint PluginEvents = new ConnectionPoint(typeof(_IPluginManageEvents).GUID);
 
@@ -77,6 +96,11 @@ namespace KnowlegeLib
             {
                 foreach (XElement s in XElement.Load(file).Elements("Setting"))
                     Settings[(string)s.Attribute("Key")] = s.Value;
+            }
+            else
+            {
+                foreach (var setting in DefaultSettings)
+                    Settings.Add(setting.Key, setting.Value);
             }
         }
 

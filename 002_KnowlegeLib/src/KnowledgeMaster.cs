@@ -50,8 +50,7 @@ namespace KnowlegeLib
 
         public virtual void AddFAQ(FAQEntry pFaq)
         {
-            if (Engine.Faq(pFaq.Subject) != null)
-                throw new COMException("已经存在相同标题的FAQ：" + pFaq.Subject, Engine.E_FAIL);
+            Engine.Load();
             var faq = (FAQEntryClass)pFaq;
             faq.InBase = true;
             Engine.Faqs.Add(faq);

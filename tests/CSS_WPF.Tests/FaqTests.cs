@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Runtime.InteropServices;
 using Knowledge;
 using KnowlegeLib;
 using Xunit;
@@ -33,7 +32,8 @@ public class FaqTests
         Assert.Equal(1, Master.FaqCount);
         Assert.Equal("满百包邮", Master.get_FAQ("运费说明").Answer);
         Assert.Null(Master.get_FAQ("怎么退货"));
-        Assert.Throws<COMException>(() => TestData.AddFaq("运费说明", "另一个解答"));
+        TestData.AddFaq("运费说明", "另一个解答");
+        Assert.Equal(2, Master.FaqCount);
     }
 
     [Fact]

@@ -34,7 +34,8 @@ public class SettingsTests
         settings.SetSetting("/Search/IncludeChatRecords", "True");
         settings.Begin("/AutoService/");
         settings.SetSetting("/AutoService/SessionLifeTime", "20");
-        Assert.Null(new SettingsClass().GetSetting("/AutoService/SessionLifeTime"));
+        Assert.Equal("10", new SettingsClass().GetSetting("/AutoService/SessionLifeTime"));
+        Assert.Equal("True", new SettingsClass().GetSetting("/Application/Shortcut/Alt"));
         settings.Commit();
         connection.Dispose();
         settings.SetSetting("/Search/MaxResultItems", "5");
