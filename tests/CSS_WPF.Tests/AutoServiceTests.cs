@@ -109,6 +109,7 @@ public class AutoServiceTests
         Assert.True(master.AdviseCreatingFaq);
         master.AutoServiceThreads[0].ReviewAs(AutoServiceItemStatus.AutoServiceItemStatusReviewedAsGood);
         Assert.False(master.AdviseCreatingFaq);
+        Assert.Equal(AutoServiceItemStatus.AutoServiceItemStatusReviewedAsGood, RefreshedThread(0).ThreadState);
     }
 
     [Fact]

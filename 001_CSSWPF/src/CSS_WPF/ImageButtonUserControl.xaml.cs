@@ -18,8 +18,8 @@ namespace CSS_WPF
             InitializeComponent();
         }
 
-        public static readonly DependencyProperty ImageSourceProperty = DependencyProperty.Register("ImageSourceProperty", typeof(Uri), typeof(ImageButtonUserControl));
-        public static readonly DependencyProperty TitleProperty = DependencyProperty.Register("TitleProperty", typeof(string), typeof(ImageButtonUserControl));
+        public static readonly DependencyProperty ImageSourceProperty = DependencyProperty.Register("ImageSource", typeof(Uri), typeof(ImageButtonUserControl));
+        public static readonly DependencyProperty TitleProperty = DependencyProperty.Register("Title", typeof(string), typeof(ImageButtonUserControl));
 
         public string Title
         {

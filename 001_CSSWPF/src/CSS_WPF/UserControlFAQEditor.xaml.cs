@@ -36,12 +36,13 @@ namespace CSS_WPF
         /// <summary>
         /// Routes bound values into the adaptor. The CLR FAQEntry property reads and writes the
         /// adaptor and not the dependency property, so this callback is the only path from a
-        /// binding to the editor.
+        /// binding to the editor. While editing, the binding is cleared and the property falls back
+        /// to null, which must not replace the entry under edit.
         /// </summary>
         private static void PropertyChangedCallbackHandler(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
             var owner = (obj as UserControlFAQEditor);
-            if (owner != null)
+            if (owner != null && !owner._adaptor.IsEditing)
             {
                 owner._adaptor.FAQEntry = args.NewValue as FAQEntry;                                       
             }

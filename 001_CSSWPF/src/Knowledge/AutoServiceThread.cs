@@ -54,6 +54,8 @@ namespace Knowledge
             for (int i = 0; i < _countRecords; i++)
             {
                 item = new AutoServiceItem(items[i]);
+                // A review marks every item alike, so the item's status is the conversation's.
+                _status = item.Status;
                 // One item whose result is Question is enough to mark the whole conversation as
                 // having a pending question.
                 if (item.Result == AutoServiceRecordResult.AutoServiceRecordResultPending)

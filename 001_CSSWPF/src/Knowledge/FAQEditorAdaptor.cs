@@ -284,25 +284,32 @@ namespace Knowledge
         }
 
         /// <summary>
-        /// Only an existing entry is reassigned from _editingEntry. A new, unsaved entry stays in
-        /// FAQEntry while edit mode ends.
+        /// Only an existing entry gets its subject and answer back from _editingEntry, and is shown
+        /// again through it. A new, unsaved entry stays in FAQEntry while edit mode ends.
         /// </summary>
         public void CancelChanges()
         {
             if (!IsNew)
             {
+                FAQEntry faq = FAQEntry;
+                faq.Subject = _editingEntry.Subject;
+                faq.Answer = _editingEntry.Answer;
                 FAQEntry = _editingEntry;
+                FAQEntry = faq;
             }
 
             SwitchReadOnlyMode();
         }
 
         /// <summary>
-        /// Remembers the entry being edited so CancelChanges can reassign it.
+        /// Keeps a copy of the subject and answer of the entry being edited so CancelChanges can
+        /// restore them.
         /// </summary>
         public void BeginEdit(FAQEntry faq)
         {
-            _editingEntry = faq;
+            _editingEntry = new FAQEntryClass();
+            _editingEntry.Subject = faq.Subject;
+            _editingEntry.Answer = faq.Answer;
             IsEditing = true;
             FAQEntry = faq;
         }

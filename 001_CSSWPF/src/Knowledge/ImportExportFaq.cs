@@ -234,8 +234,8 @@ namespace Knowledge
             Dispose(true);
         }
         /// <summary>
-        /// Nulling the field makes a second call a no-op; only the exporter's COM reference is
-        /// released here.
+        /// Nulling the fields makes a second call a no-op; the exporter's and the importer's COM
+        /// references are released here.
         /// </summary>
         private void Dispose(bool suppressFinalize)
         {
@@ -245,6 +245,13 @@ namespace Knowledge
                 if (Marshal.IsComObject(_exporter))
                     Marshal.ReleaseComObject(_exporter);
                 _exporter = null;
+            }
+
+            if (_importer != null)
+            {
+                if (Marshal.IsComObject(_importer))
+                    Marshal.ReleaseComObject(_importer);
+                _importer = null;
             }
 
             if (suppressFinalize)

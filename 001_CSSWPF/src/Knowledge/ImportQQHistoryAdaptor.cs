@@ -267,12 +267,12 @@ namespace Knowledge
                     if (lResult == 0)
                     {
                         item.Status = ImportItemStatus.ImportItemStatusFinishedOK;
+                        item.ResultDescritpion = "导入成功！";
                     }
                     else
                     {
                         item.Status = ImportItemStatus.ImportItemStatusFinishedFailure;
                     }
-                    item.ResultDescritpion = "导入成功！";
                     break;
                 }
             }

@@ -112,7 +112,8 @@ namespace Knowledge
                 {
                     _pluginManageEventCP.Unadvise(_connectionCookie);
                 }
-                _chatWindowTrackerAdaptor.Dispose();
+                _sink2SettingChanged.Dispose();
+                _chatWindowTrackerAdaptor?.Dispose();
                 ErrorsAdaptor.KBError.Dispose();
                 Marshal.ReleaseComObject(Master);
                 Marshal.ReleaseComObject(IMConnection);
@@ -163,7 +164,7 @@ namespace Knowledge
             }
             else if (bstrSettingItem == SettingMiscAdaptor.SettingSearchIncludeChatRecords)
             {
-                Application.Current.Dispatcher.BeginInvoke(new Action(_chatWindowTrackerAdaptor.LoadSettings), null);
+                Application.Current.Dispatcher.BeginInvoke(new Action(ChatWindowTrackerAdaptor.LoadSettings), null);
             }
         }
         #endregion

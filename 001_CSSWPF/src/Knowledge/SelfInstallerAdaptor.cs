@@ -30,7 +30,8 @@ namespace Knowledge
             string curDirectory = Environment.CurrentDirectory;
             _installer = curDirectory + @"\Misc.exe";
             _batFile = curDirectory + @"\regsvr.bat";
-            _currentExeFile = curDirectory + Process.GetCurrentProcess().MainModule;
+            using (Process current = Process.GetCurrentProcess())
+                _currentExeFile = current.MainModule.FileName;
             // Availability is checked once, here. Files added or removed afterwards do not change
             // it.
             if (File.Exists(_installer) && File.Exists(_batFile))
@@ -77,9 +78,18 @@ namespace Knowledge
             builder.Append(_batFile);
             builder.Append('"');
             startInfo.Arguments = builder.ToString();
-            Process pr = Process.Start(startInfo);
-            // Blocks the calling thread until the tool exits.
-            pr.WaitForExit();
+            try
+            {
+                using (Process pr = Process.Start(startInfo))
+                {
+                    // Blocks the calling thread until the tool exits.
+                    pr.WaitForExit();
+                }
+            }
+            catch (System.ComponentModel.Win32Exception e) when (e.NativeErrorCode == 1223)
+            {
+                // The user declined the elevation prompt, so the tool did not start.
+            }
         }
 
         public bool IsElevatePrivilege

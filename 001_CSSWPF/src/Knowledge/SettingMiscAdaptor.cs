@@ -306,9 +306,11 @@ namespace Knowledge
                 sb.Append("Shift");
             }
 
-            // The key is always prefixed with " + ", so with no modifiers the name begins with the
-            // separator, as in " + T".
-            sb.Append(" + " + this.Key);
+            // With no modifiers the name is the key alone, as in "T".
+            if (sb.Length != 0)
+                sb.Append(" + ");
+
+            sb.Append(this.Key);
 
             this.Name = sb.ToString();
 
