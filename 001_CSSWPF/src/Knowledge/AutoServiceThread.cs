@@ -56,7 +56,7 @@ namespace Knowledge
                 item = new AutoServiceItem(items[i]);
                 // A review marks every item alike, so the item's status is the conversation's.
                 _status = item.Status;
-                // One item whose result is Question is enough to mark the whole conversation as
+                // One item whose result is Pending is enough to mark the whole conversation as
                 // having a pending question.
                 if (item.Result == AutoServiceRecordResult.AutoServiceRecordResultPending)
                 {
@@ -116,29 +116,29 @@ namespace Knowledge
         {
             if (_autoServiceThread != null)
             {
-                bool f = true;
+                bool review = true;
 
                 if (_hasPendingQuestion &&
                     DontShowAgainManager.Manager.IfShowMessage("ReviewAsOkOnPendingThread"))
                 {
-                    f = false;
-                    CSS_WPF.WindowMessageBox w = new CSS_WPF.WindowMessageBox();
+                    review = false;
+                    CSS_WPF.WindowMessageBox dialog = new CSS_WPF.WindowMessageBox();
                     // This id is the key the dialog stores under when the user picks never to show
                     // it again, and the same key is checked above.
-                    w.MessageIdentity = "ReviewAsOkOnPendingThread";
-                    w.Owner = (Window)CSS_WPF.App.Current.MainWindow;
-                    w.MessageTitle = "当前的会话中含有助手不能处理的提问";
-                    w.MessageDescription = "您的客户可能还在等待您的回复中。\r\n同时助手会学习您的处理方法，可以提高服务质量，让您的客户更加满意！\r\n如果您已经完成处理，请点击确定,如果没有处理，可以直接关闭窗口";
-                    bool? result = w.ShowDialog();
+                    dialog.MessageIdentity = "ReviewAsOkOnPendingThread";
+                    dialog.Owner = CSS_WPF.App.Current.MainWindow;
+                    dialog.MessageTitle = "当前的会话中含有助手不能处理的提问";
+                    dialog.MessageDescription = "您的客户可能还在等待您的回复中。\r\n同时助手会学习您的处理方法，可以提高服务质量，让您的客户更加满意！\r\n如果您已经完成处理，请点击确定,如果没有处理，可以直接关闭窗口";
+                    bool? result = dialog.ShowDialog();
                     // ShowDialog returns null or false when the window is closed, and only an
                     // explicit true goes ahead with the review.
                     if (result.HasValue && result.Value)
                     {
-                        f = true;
+                        review = true;
                     }
                 }
 
-                if (f)
+                if (review)
                 {
                     _autoServiceThread.ReviewAs(AutoServiceItemStatus.AutoServiceItemStatusReviewedAsGood);
                     IsReviewed = true;

@@ -63,7 +63,7 @@ namespace Knowledge
         /// Derived classes raise change notifications through this, because the event can only be
         /// invoked inside this class.
         /// </summary>
-        protected void OnPropertyChanged2(string name)
+        protected void OnPropertyChanged(string name)
         {
             if (PropertyChanged != null)
             {

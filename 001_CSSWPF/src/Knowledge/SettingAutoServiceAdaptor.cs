@@ -45,7 +45,7 @@ namespace Knowledge
             set
             {
                 SetValue(SwitchAbsenceProperty, value);
-                OnPropertyChanged2("SwitchAbsence");
+                OnPropertyChanged("SwitchAbsence");
             }
         }
 
@@ -58,7 +58,7 @@ namespace Knowledge
             set
             {
                 SetValue(IsEnabledAutomaticallyProperty, value);
-                OnPropertyChanged2("IsEnabledAutomatically");
+                OnPropertyChanged("IsEnabledAutomatically");
             }
         }
 
@@ -71,7 +71,7 @@ namespace Knowledge
             set
             {
                 SetValue(SessionLifeProperty, value);
-                OnPropertyChanged2("SessionLife");
+                OnPropertyChanged("SessionLife");
             }
         }
 
@@ -84,7 +84,7 @@ namespace Knowledge
             set
             {
                 SetValue(IncludeFaqSubjectProperty, value);
-                OnPropertyChanged2("IncludeFaqSubject");
+                OnPropertyChanged("IncludeFaqSubject");
             }
         }
 

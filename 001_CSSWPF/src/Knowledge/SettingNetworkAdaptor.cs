@@ -175,7 +175,7 @@ namespace Knowledge
             set
             {
                 _proxyType = value;
-                OnPropertyChanged2("ProxyType");
+                OnPropertyChanged("ProxyType");
             }
         }
 
@@ -185,7 +185,7 @@ namespace Knowledge
             set
             {
                 _server = value;
-                OnPropertyChanged2("Server");
+                OnPropertyChanged("Server");
             }
         }
 
@@ -195,7 +195,7 @@ namespace Knowledge
             set
             {
                 _port = value;
-                OnPropertyChanged2("Port");
+                OnPropertyChanged("Port");
             }
         }
 
@@ -205,7 +205,7 @@ namespace Knowledge
             set
             {
                 _password = value;
-                OnPropertyChanged2("Password");
+                OnPropertyChanged("Password");
             }
         }
 
@@ -215,7 +215,7 @@ namespace Knowledge
             set
             {
                 _username = value;
-                OnPropertyChanged2("Username");
+                OnPropertyChanged("Username");
             }
         }
 
