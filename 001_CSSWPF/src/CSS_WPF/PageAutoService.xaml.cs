@@ -76,13 +76,12 @@ namespace CSS_WPF
             wSelFAQ.Question = asi.Content;
             // The dialog takes this page's size and sits just inside its top-left corner, 30 down
             // and 8 across, in screen terms relative to the owning window.
-            FrameworkElement cbFAQ = this;
             Window wMain = Utility.TryFindParent<Window>(this);
             GeneralTransform tfAnchor = this.TransformToAncestor(wMain);
             Point offset = tfAnchor.Transform(new Point());
 			wSelFAQ.Owner = wMain;
-            wSelFAQ.Width = cbFAQ.ActualWidth;
-            wSelFAQ.Height = cbFAQ.ActualHeight;
+            wSelFAQ.Width = ActualWidth;
+            wSelFAQ.Height = ActualHeight;
             wSelFAQ.Top = wMain.Top + offset.Y + 30;
             wSelFAQ.Left = wMain.Left + offset.X + 8;
             wSelFAQ.Show();

@@ -30,7 +30,7 @@ namespace CSS_WPF
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            Close(); ;
+            Close();
         }
 
         private void textboxSerialInput_TextChanged(object sender, TextChangedEventArgs e)

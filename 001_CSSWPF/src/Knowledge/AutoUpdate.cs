@@ -73,8 +73,7 @@ namespace Knowledge
         /// </summary>
         private void OnCheckCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            Assembly ass = Assembly.GetExecutingAssembly();
-            ThisVersion = ass.GetName().Version;
+            ThisVersion = Assembly.GetExecutingAssembly().GetName().Version;
             if (ThisVersion < NewVersion)
             {
                 WindowUpdate window = new WindowUpdate()

@@ -53,8 +53,7 @@ namespace Knowledge
 
         public FAQEntry LoadFaq(String subject)
         {
-            FAQEntry entry = KnowledbgModal.Modal.Master.get_FAQ(subject);
-            return entry;
+            return KnowledbgModal.Modal.Master.get_FAQ(subject);
         }
 
         /// <summary>

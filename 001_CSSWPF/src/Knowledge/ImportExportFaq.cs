@@ -80,11 +80,9 @@ namespace Knowledge
         #endregion
         private void OpenExcelTemplate()
         {
-            Assembly assembly = Assembly.GetExecutingAssembly();
-            string dir = assembly.Location;
             // The template is looked up in the folder of the executing assembly, not the working
             // directory.
-            string file = Path.Combine(Path.GetDirectoryName(dir), "小虎智能客服FAQ导入模板.xlt");
+            string file = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "小虎智能客服FAQ导入模板.xlt");
             try
             {
                 // Process.Start opens the file with the application associated with it; any

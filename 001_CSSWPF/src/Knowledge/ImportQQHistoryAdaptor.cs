@@ -50,8 +50,7 @@ namespace Knowledge
             int count = icoll.Count;
             for (int i = 0; i < count; i++)
             {
-                Object ret = icoll.Get(i);
-                string file = ret as string;
+                string file = icoll.Get(i) as string;
                 if (file != null)
                 {
                     files.Add(file);
@@ -69,7 +68,7 @@ namespace Knowledge
         {
             // New IDs continue from the current count. With 3 items, the next files added get 4, 5
             // and so on.
-            int index = (Items as ImportItemList).Count + 1;
+            int index = _items.Count + 1;
             bool add;
             {
                 // An exact path match is skipped, including a repeat within the same batch. The
@@ -77,7 +76,7 @@ namespace Knowledge
                 foreach (string fileInList in filelist)
                 {
                     add = true;
-                    foreach (ImportItem existItem in (Items as ImportItemList))
+                    foreach (ImportItem existItem in _items)
                     {
                         if (existItem.FilePath == fileInList)
                         {
@@ -87,7 +86,7 @@ namespace Knowledge
                     }
                     if (add)
                     {
-                        (Items as ImportItemList).Add(new ImportItem { FilePath = fileInList, ID = index++ });
+                        _items.Add(new ImportItem { FilePath = fileInList, ID = index++ });
                     }
                 }
             }
@@ -100,7 +99,7 @@ namespace Knowledge
             // Every item not finished OK is sent, failed ones included, as one string with a
             // semicolon after each path, e.g. "a.txt;b.txt;".
             StringBuilder sb = new StringBuilder();
-            foreach (ImportItem item in ((ImportItemList)Items))
+            foreach (ImportItem item in _items)
             {
                 if (item.Status != ImportItemStatus.ImportItemStatusFinishedOK)
                 {
@@ -118,7 +117,7 @@ namespace Knowledge
         {
             int idle = 0;
             {
-                foreach (ImportItem item in (ImportItemList)Items)
+                foreach (ImportItem item in _items)
                 {
                     if (item.Status == ImportItemStatus.ImportItemStatusIdle)
                     {
@@ -170,7 +169,7 @@ namespace Knowledge
             // remove.
             if (fileList == null)
             {
-                (Items as ImportItemList).Clear();
+                _items.Clear();
             }
             else
             {
@@ -186,7 +185,7 @@ namespace Knowledge
                 {
                     for (int i = 0; i < removes.Count; i++)
                     {
-                        (Items as ImportItemList).Remove(removes[i] as ImportItem);
+                        _items.Remove(removes[i] as ImportItem);
                     }
                     removes.Clear();
                     {
