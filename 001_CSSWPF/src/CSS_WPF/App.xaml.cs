@@ -48,7 +48,7 @@ namespace CSS_WPF
     public class SingleInstance : IDisposable
     {
         private const string InstanceName = "CSS_WPF.SingleInstance";
-        private const int WM_SHOWMAINWINDOW = 0x401;
+        public const int WM_SHOWMAINWINDOW = 0x401;
         private readonly Mutex _mutex;
         private readonly MemoryMappedFile _mainWindow;
 

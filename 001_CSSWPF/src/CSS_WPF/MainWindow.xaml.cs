@@ -284,12 +284,12 @@ namespace CSS_WPF
         }
 
         /// <summary>
-        /// Leaves handled false and returns zero, so every message, 0x401 included, still gets
-        /// default processing.
+        /// Leaves handled false and returns zero, so every message, the show message included,
+        /// still gets default processing.
         /// </summary>
         private IntPtr WindowProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
 		{
-            if (msg == 0x401) // 显示主窗口消息
+            if (msg == SingleInstance.WM_SHOWMAINWINDOW) // 显示主窗口消息
 			{
 				// Only a hidden window is made visible; a minimized one is not restored here.
 				if (this.Visibility == System.Windows.Visibility.Hidden)
