@@ -66,11 +66,11 @@ namespace KnowlegeLib
 		/// The engine's plugin object is passed to the handler as it is. The sink does no null
 		/// check on it.
 		/// </summary>
-		public void NewConnection(IPluginBase a)
+		public void NewConnection(IPluginBase pPlugin)
 		{
 			if (this.m_NewConnectionDelegate != null)
 			{
-				this.m_NewConnectionDelegate(a);
+				this.m_NewConnectionDelegate(pPlugin);
 			}
 		}
 
@@ -109,11 +109,11 @@ namespace KnowlegeLib
 		/// Forwards the new state value unchanged, including values outside AutoServiceState,
 		/// because COM does not check enum values.
 		/// </summary>
-		public void AutoServiceStateChanged(AutoServiceState a)
+		public void AutoServiceStateChanged(AutoServiceState newState)
 		{
 			if (this.m_AutoServiceStateChangedDelegate != null)
 			{
-				this.m_AutoServiceStateChangedDelegate(a);
+				this.m_AutoServiceStateChangedDelegate(newState);
 			}
 		}
 
@@ -141,14 +141,14 @@ namespace KnowlegeLib
 		public int m_dwCookie;
 
 		/// <summary>
-		/// Both strings come from BSTRs and are passed on in the same order, a then b. Swapping
-		/// them changes their meaning for every handler.
+		/// Both strings come from BSTRs and are passed on in the same order, user then
+		/// contact. Swapping them changes their meaning for every handler.
 		/// </summary>
-		public void NewContextCreated(string a, string b)
+		public void NewContextCreated(string bstrUser, string bstrContact)
 		{
 			if (this.m_NewContextCreatedDelegate != null)
 			{
-				this.m_NewContextCreatedDelegate(a, b);
+				this.m_NewContextCreatedDelegate(bstrUser, bstrContact);
 			}
 		}
 

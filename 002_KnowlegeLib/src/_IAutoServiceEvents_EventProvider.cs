@@ -10,10 +10,10 @@ internal sealed partial class _IAutoServiceEvents_EventProvider : _IAutoServiceE
     /// throws, m_ConnectionPoint stays null and the next add retries.
     /// </summary>
     private void Init() {
-        System.Runtime.InteropServices.ComTypes.IConnectionPoint tmp = null;
+        System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
         System.Guid eventGuid = new System.Guid(new byte[] { 0x62, 0xA3, 0xDC, 0x67, 0x6F, 0x11, 0x1F, 0x48, 0xBA, 0x7D, 0xF3, 0xA6, 0x5D, 0xB8, 0x19, 0xD2 });
-        m_ConnectionPointContainer.FindConnectionPoint(ref eventGuid, out tmp);
-        m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)tmp;
+        m_ConnectionPointContainer.FindConnectionPoint(ref eventGuid, out connectionPoint);
+        m_ConnectionPoint = connectionPoint;
         m_aEventSinkHelpers = new System.Collections.ArrayList();
     }
     /// <summary>

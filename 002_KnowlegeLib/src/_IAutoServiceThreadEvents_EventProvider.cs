@@ -10,10 +10,10 @@ internal sealed partial class _IAutoServiceThreadEvents_EventProvider : _IAutoSe
     /// FindConnectionPoint leaves m_ConnectionPoint null.
     /// </summary>
     private void Init() {
-        System.Runtime.InteropServices.ComTypes.IConnectionPoint tmp = null;
+        System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
         System.Guid eventGuid = new System.Guid(new byte[] { 0xB3, 0x03, 0x17, 0x52, 0xF2, 0x18, 0xAA, 0x40, 0x96, 0x0C, 0x00, 0x20, 0x9C, 0x74, 0x14, 0x07 });
-        m_ConnectionPointContainer.FindConnectionPoint(ref eventGuid, out tmp);
-        m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)tmp;
+        m_ConnectionPointContainer.FindConnectionPoint(ref eventGuid, out connectionPoint);
+        m_ConnectionPoint = connectionPoint;
         m_aEventSinkHelpers = new System.Collections.ArrayList();
     }
 

@@ -10,10 +10,10 @@ internal sealed partial class _IContexEvents_EventProvider : _IContexEvents_Even
     /// FindConnectionPoint throws, m_ConnectionPoint stays null and the next add retries.
     /// </summary>
     private void Init() {
-        System.Runtime.InteropServices.ComTypes.IConnectionPoint tmp = null;
+        System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
         System.Guid eventGuid = new System.Guid(new byte[] { 0x6D, 0xD5, 0x34, 0x50, 0x81, 0xE1, 0x29, 0x4B, 0x9A, 0x77, 0x42, 0x8F, 0x6F, 0xBD, 0x76, 0x0D });
-        m_ConnectionPointContainer.FindConnectionPoint(ref eventGuid, out tmp);
-        m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)tmp;
+        m_ConnectionPointContainer.FindConnectionPoint(ref eventGuid, out connectionPoint);
+        m_ConnectionPoint = connectionPoint;
         m_aEventSinkHelpers = new System.Collections.ArrayList();
     }
     /// <summary>

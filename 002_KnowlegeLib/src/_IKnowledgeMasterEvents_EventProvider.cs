@@ -10,10 +10,10 @@ internal sealed partial class _IKnowledgeMasterEvents_EventProvider : _IKnowledg
     /// this throws, m_ConnectionPoint stays null and a later add retries.
     /// </summary>
     private void Init() {
-        System.Runtime.InteropServices.ComTypes.IConnectionPoint tmp = null;
+        System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
         System.Guid eventGuid = new System.Guid(new byte[] { 0xBA, 0xD0, 0xF9, 0x95, 0x22, 0x8E, 0xE4, 0x40, 0x82, 0xCC, 0xFE, 0x71, 0x9A, 0x03, 0x0A, 0xE6 });
-        m_ConnectionPointContainer.FindConnectionPoint(ref eventGuid, out tmp);
-        m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)tmp;
+        m_ConnectionPointContainer.FindConnectionPoint(ref eventGuid, out connectionPoint);
+        m_ConnectionPoint = connectionPoint;
         m_aEventSinkHelpers = new System.Collections.ArrayList();
     }
     /// <summary>

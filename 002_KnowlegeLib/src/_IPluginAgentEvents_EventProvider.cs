@@ -11,10 +11,10 @@ internal sealed partial class _IPluginAgentEvents_EventProvider : _IPluginAgentE
     /// null.
     /// </summary>
     private void Init() {
-        System.Runtime.InteropServices.ComTypes.IConnectionPoint tmp = null;
+        System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
         System.Guid eventGuid = new System.Guid(new byte[] { 0xD8, 0x4A, 0xCE, 0xE6, 0x52, 0x5D, 0x75, 0x4E, 0xAE, 0x86, 0x7F, 0xD9, 0x75, 0x78, 0xC5, 0x3D });
-        m_ConnectionPointContainer.FindConnectionPoint(ref eventGuid, out tmp);
-        m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)tmp;
+        m_ConnectionPointContainer.FindConnectionPoint(ref eventGuid, out connectionPoint);
+        m_ConnectionPoint = connectionPoint;
         m_aEventSinkHelpers = new System.Collections.ArrayList();
     }
 

@@ -10,10 +10,10 @@ internal sealed partial class _IPluginManageEvents_EventProvider : _IPluginManag
     /// m_ConnectionPoint null, so the next add tries again.
     /// </summary>
     private void Init() {
-        System.Runtime.InteropServices.ComTypes.IConnectionPoint tmp = null;
+        System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
         System.Guid eventGuid = new System.Guid(new byte[] { 0x42, 0x7B, 0x33, 0xBC, 0x2E, 0x96, 0xF9, 0x4D, 0x9D, 0x92, 0x22, 0x86, 0xB2, 0x0E, 0xB4, 0xCF });
-        m_ConnectionPointContainer.FindConnectionPoint(ref eventGuid, out tmp);
-        m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)tmp;
+        m_ConnectionPointContainer.FindConnectionPoint(ref eventGuid, out connectionPoint);
+        m_ConnectionPoint = connectionPoint;
         m_aEventSinkHelpers = new System.Collections.ArrayList();
     }
     /// <summary>

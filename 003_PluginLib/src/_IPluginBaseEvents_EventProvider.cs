@@ -28,7 +28,7 @@ namespace PluginLib
             // The GUID identifies the outgoing event interface whose connection point is
             // requested.
             m_ConnectionPointContainer.FindConnectionPoint(ref tempGuid, out tempConnectionPoint);
-            m_ConnectionPoint = (IConnectionPoint)tempConnectionPoint;
+            m_ConnectionPoint = tempConnectionPoint;
             m_aEventSinkHelpers = new ArrayList();
         }
 

@@ -27,7 +27,7 @@ namespace PluginLib
                 });
             // The GUID identifies the outgoing event interface to look up.
             m_ConnectionPointContainer.FindConnectionPoint(ref tempGuid, out tempConnectionPoint);
-            m_ConnectionPoint = (IConnectionPoint)tempConnectionPoint;
+            m_ConnectionPoint = tempConnectionPoint;
             m_aEventSinkHelpers = new ArrayList();
         }
         //Constructor setting the container:
